@@ -88,8 +88,8 @@ namespace QuadeRio
                                 // Drops the last four characters of the output path, which assumes
                                 // a four-character extension such as ".pst".
                                 string outputpst = this.outputPathBox.Text.Substring(0, this.outputPathBox.Text.Length-4);
-                                outputpst = outputpst + ResourceStrings.LocalizedStrings.Get(78) + strBase + ResourceStrings.LocalizedStrings.Get(758);
-                                string pstDisplayName = saveFileDialog.FileName + ResourceStrings.LocalizedStrings.Get(78) + strBase;
+                                outputpst = outputpst + ResourceStrings.LocalizedStrings.GetString(78) + strBase + ResourceStrings.LocalizedStrings.GetString(758);
+                                string pstDisplayName = saveFileDialog.FileName + ResourceStrings.LocalizedStrings.GetString(78) + strBase;
 
                                 OutputStorage = Aspose.Email.Outlook.Pst.PersonalStorage.Create(outputpst.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
                                 OutputStorage.Store.ChangeDisplayName(pstDisplayName);
@@ -120,7 +120,7 @@ namespace QuadeRio
                         }
                         else
                         {
-                            oFolderInfo = OutputStorage.CreatePredefinedFolder(ResourceStrings.LocalizedStrings.Get(767), Aspose.Email.Outlook.Pst.StandardIpmFolder.Appointments);
+                            oFolderInfo = OutputStorage.CreatePredefinedFolder(ResourceStrings.LocalizedStrings.GetString(767), Aspose.Email.Outlook.Pst.StandardIpmFolder.Appointments);
                         }
                     }
 
@@ -157,17 +157,17 @@ namespace QuadeRio
 
                 string strIndication;
                 if( cancelRequested == true ) 
-                    strIndication = ResourceStrings.LocalizedStrings.Get(318);
+                    strIndication = ResourceStrings.LocalizedStrings.GetString(318);
                 else
-                    strIndication = ResourceStrings.LocalizedStrings.Get(357);
+                    strIndication = ResourceStrings.LocalizedStrings.GetString(357);
 
                 string strPSTPath = this.outputPathBox.Text.Trim();
                 if( this.optionCheckBox.Checked && !isPSTMDB) 
                 {
                     strPSTPath = strPSTPath.Substring(0, strPSTPath.Length-4);
-                    strPSTPath += ResourceStrings.LocalizedStrings.Get(778);
+                    strPSTPath += ResourceStrings.LocalizedStrings.GetString(778);
                 }
-                strIndication += ResourceStrings.LocalizedStrings.Get(426) + strPSTPath;
+                strIndication += ResourceStrings.LocalizedStrings.GetString(426) + strPSTPath;
 
                 string strCurrentPath = string.Empty;
                 // Keeps the output folder with its trailing backslash, e.g. "D:\out\mail.pst"
@@ -179,26 +179,26 @@ namespace QuadeRio
                     strCurrentPath = strCurrentPath.Remove(nCurrentPos+1);
                 }
 
-                RestoreDefaultCursor();
+                ExportPSTEnableButton();
 
                 DialogResult rst = TopMostMessageBox.Show(strIndication, strMessageBoxCaption);
 
                 if(blDemo)
                 {
-                    strIndication = ResourceStrings.LocalizedStrings.Get(493);
+                    strIndication = ResourceStrings.LocalizedStrings.GetString(493);
                     DialogResult rst1 = TopMostMessageBox.Show(strIndication, strMessageBoxCaption);
                 }
                 if( Directory.Exists (strCurrentPath))
                 {
                     // Quoting keeps a folder path with spaces as one argument.
-                    Process p3 = Process.Start(ResourceStrings.LocalizedStrings.Get(733), "\"" + strCurrentPath + "\"");
+                    Process p3 = Process.Start(ResourceStrings.LocalizedStrings.GetString(733), "\"" + strCurrentPath + "\"");
                 }
 
                 try
                 {
                     // Any failure in opening the output is ignored, since the export has already
                     // finished.
-                    Process p2 = Process.Start(this.FindPSTPath(this.outputPathBox.Text.Trim()));
+                    Process p2 = Process.Start(this.GetCompletionTarget(this.outputPathBox.Text.Trim()));
                 }
                 catch
                 {
@@ -207,7 +207,7 @@ namespace QuadeRio
             catch(Exception ex) 
             {
                 DialogResult rs = MessageBox.Show(ex.Message);
-                RestoreDefaultCursor();
+                ExportPSTEnableButton();
             }
         }
 
@@ -239,7 +239,7 @@ namespace QuadeRio
                     if(blCompress == true)
                     {
                         string strTempDir = System.IO.Path.GetTempPath();
-                        strTempDir += ResourceStrings.LocalizedStrings.Get(793);
+                        strTempDir += ResourceStrings.LocalizedStrings.GetString(793);
                         // Removes an earlier unpacked copy before writing a new one.
                         if(System.IO.File.Exists(strTempDir)) File.Delete(strTempDir);
                         bool blReturn = GzipTool.UncompressFile(strCompressedFile, strTempDir);

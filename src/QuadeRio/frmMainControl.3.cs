@@ -99,7 +99,7 @@ namespace QuadeRio
                 //Progress count
                 try
                 {
-                    pb_Setting(num);
+                    updateConvertingProgress(num);
 
                     string strNew = strTreePath;
 

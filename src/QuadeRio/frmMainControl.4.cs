@@ -9,13 +9,18 @@ namespace QuadeRio
     public partial class frmMainControl : Form
     {
 
-        /// <summary>
-        /// Converts each file in srcMboxFiles with mode 2 and rebuilds its folder path, relative to
-        /// strSourceDirectory, under the output folder. Afterwards it reports the result and opens
-        /// the folder. An exception that is not caught inside ends the run showing only its
-        /// message, and the completion messages are then skipped.
-        /// </summary>
         private void ExportMboxesForLoop()
+        {
+            ExportMboxesForLoop(2);
+        }
+
+        /// <summary>
+        /// Converts each file in srcMboxFiles with the given mode and rebuilds its folder path,
+        /// relative to strSourceDirectory, under the output folder. Afterwards it reports the result
+        /// and opens the folder. An exception that is not caught inside ends the run showing only
+        /// its message, and the completion messages are then skipped.
+        /// </summary>
+        private void ExportMboxesForLoop(int iSavingType)
         {
             try
             {
@@ -111,7 +116,14 @@ namespace QuadeRio
                     // The mode value is the only argument that differs between the export methods
                     // in this file. Unless the top-level creation failed, strDestDirPath has been
                     // created by this point.
-                    ReadFolderStructure(k, 2, null, strDestDirPath, srcMboxFiles[k].ToString(), "");
+                    ReadFolderStructure(k, iSavingType, null, strDestDirPath, srcMboxFiles[k].ToString(), "");
+                }
+
+                // An MBOX run closes the last folder's .mbox, so that it is complete.
+                if (mboxWriter != null)
+                {
+                    mboxWriter.Dispose();
+                    mboxWriter = null;
                 }
 
 
@@ -123,7 +135,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                inReadWrite();
+                ExportPSTEnableButton();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -235,7 +247,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                inReadWrite();
+                ExportPSTEnableButton();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -347,7 +359,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                inReadWrite();
+                ExportPSTEnableButton();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -459,7 +471,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                inReadWrite();
+                ExportPSTEnableButton();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -654,7 +666,7 @@ namespace QuadeRio
                     strDir = strDir.Remove(index2 + 1);
                 }
 
-                inReadWrite();
+                ExportPSTEnableButton();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -812,7 +824,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                inReadWrite();
+                ExportPSTEnableButton();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -970,7 +982,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                inReadWrite();
+                ExportPSTEnableButton();
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)

@@ -391,7 +391,7 @@ namespace QuadeRio
                 string strNotesVersion = string.Empty;
                 try
                 {
-                    CallBackSuccessMessage(-1);
+                    updateConvertingProgress(-1);
 
                     notesSession = new Domino.NotesSessionClass();
                     notesSession.Initialize("");
@@ -579,7 +579,7 @@ namespace QuadeRio
                 // show an error after the result was reported.
                 try
                 {
-                    Process.Start(DicLogSyncPath(outputPathBox.Text.Trim()));
+                    Process.Start(GetCompletionTarget(outputPathBox.Text.Trim()));
                 }
                 catch
                 {

@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace QuadeRio.Tests
+{
+    /// <summary>Whole runs, as Start begins them, and the window's state around them.</summary>
+    public class RunTests
+    {
+        static string[] Converted(FormHarness h, string pattern)
+        {
+            return Directory.GetFiles(h.Output, pattern, SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(n => n).ToArray();
+        }
+
+        [Fact]
+        public void ChosenNamingStyle_NamesTheExportedFile()
+        {
+            using (var h = new FormHarness())
+            {
+                h.AddMessage("a1.eml", "First message", false);
+                ((ComboBox)h.Get("formatComboBox")).SelectedIndex = 1;
+
+                h.RunWorker("ExportMboxesForLoop");
+
+                // Subject, day, month and year, joined by the program's hidden separators.
+                Assert.Equal(new[] { "First message#755#783#782024.eml" }, Converted(h, "*.eml"));
+            }
+        }
+
+        [Fact]
+        public void Mode6_WritesOneCompleteMboxPerFolder()
+        {
+            using (var h = new FormHarness())
+            {
+                h.AddMessage("Alice/Inbox/a1.eml", "First message", false);
+                h.AddMessage("Alice/Inbox/a2.eml", "Second message", false);
+                h.AddMessage("Bob/Sent/b1.eml", "From Bob", false);
+
+                h.RunWorker("ExportMboxFilesVerbose");
+
+                Assert.Equal(new[] { "Inbox.mbox", "Sent.mbox" }, Converted(h, "*.mbox"));
+                string[] inbox = File.ReadAllLines(Path.Combine(h.Output, "src", "Alice", "Inbox", "Inbox.mbox"));
+                Assert.Equal(2, inbox.Count(l => l.StartsWith("From alice@example.com ")));
+                Assert.Contains("Subject: From Bob", File.ReadAllLines(Path.Combine(h.Output, "src", "Bob", "Sent", "Sent.mbox")));
+            }
+        }
+
+        [Theory]
+        [InlineData(7, "a1_Mhtml.eml")]
+        [InlineData(8, "a1_html.html")]
+        public void Modes7And8_WriteMhtmlOrHtml(int mode, string expected)
+        {
+            using (var h = new FormHarness())
+            {
+                h.AddMessage("Inbox/a1.eml", "First message", false);
+                h.Set("processedCount", mode);
+
+                h.RunWorker("ExportMboxFiles2");
+
+                Assert.Equal(new[] { expected }, Converted(h, "a1_*"));
+            }
+        }
+
+        [Fact]
+        public void Mode12_LeavesTheEmlFilesAndNoArchive()
+        {
+            using (var h = new FormHarness())
+            {
+                h.AddMessage("Inbox/a1.eml", "First message", false);
+
+                h.RunWorker("ArchiveExportToTarGz");
+
+                Assert.Equal(new[] { "a1.eml" }, Converted(h, "*.eml"));
+                Assert.Empty(Directory.GetFiles(h.Root, "*.zip"));
+            }
+        }
+
+        [Fact]
+        public void ARunEndsWithStartBackAndCanBeStartedAgain()
+        {
+            using (var h = new FormHarness())
+            {
+                h.AddMessage("Inbox/a1.eml", "First message", false);
+                ((ComboBox)h.Get("editionComboBox")).SelectedIndex = 3;
+                h.Set("outputPathBox.Text", FormHarness.Win(h.Output));
+
+                for (int run = 1; run <= 2; run++)
+                {
+                    h.Call("OnStartClick", h.Form, EventArgs.Empty);
+                    FormHarness.AnswerBoxesUntilDone((Thread)h.Get("worker"));
+
+                    Assert.Equal("Start", h.Get("startButton.Text"));
+                    Assert.True((bool)h.Get("editionComboBox.Enabled"));
+                    string converted = Directory.GetFiles(h.Output, "a1*", SearchOption.AllDirectories).Single();
+                    File.Delete(converted);
+                }
+            }
+        }
+
+        [Fact]
+        public void ACancelledRun_LeavesTheNextRunFreeToConvert()
+        {
+            using (var h = new FormHarness())
+            {
+                h.AddMessage("Inbox/a1.eml", "First message", false);
+                h.Set("cancelRequested", true);
+
+                h.RunWorker("ExportMboxesWhileLoop");
+                Assert.Empty(Converted(h, "*.msg"));
+
+                h.RunWorker("ExportMboxesWhileLoop");
+                Assert.Equal(new[] { "a1.msg" }, Converted(h, "*.msg"));
+            }
+        }
+    }
+}
