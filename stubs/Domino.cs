@@ -110,38 +110,40 @@ namespace Domino
         public void WriteText(string text, EOL_TYPE eol) => Text.Append(text);
     }
 
-    public class NotesMIMEEntity
+    public class NotesItem
     {
-        readonly NotesDocument document;
-        readonly string item;
+        internal readonly NotesDocument Document;
+        internal readonly string Name;
 
-        internal NotesMIMEEntity(NotesDocument document, string item)
+        internal NotesItem(NotesDocument document, string name)
         {
-            this.document = document;
-            this.item = item;
+            Document = document;
+            Name = name;
+        }
+    }
+
+    public class NotesMIMEEntity : NotesItem
+    {
+        internal NotesMIMEEntity(NotesDocument document, string item) : base(document, item)
+        {
         }
 
         public void SetContentFromText(NotesStream stream, string contentType, MIME_ENCODING encoding)
         {
-            document.Element.Add(new XElement("mime", new XAttribute("name", item), new XAttribute("type", contentType), stream.Text.ToString()));
+            Document.Element.Add(new XElement("mime", new XAttribute("name", Name), new XAttribute("type", contentType), stream.Text.ToString()));
         }
     }
 
-    public class NotesRichTextItem
+    public class NotesRichTextItem : NotesItem
     {
-        readonly NotesDocument document;
-        readonly string name;
-
-        internal NotesRichTextItem(NotesDocument document, string name)
+        internal NotesRichTextItem(NotesDocument document, string name) : base(document, name)
         {
-            this.document = document;
-            this.name = name;
         }
 
         public void EmbedObject(EMBED_TYPE type, string className, string source, string objectName)
         {
             string fileName = source.Substring(source.LastIndexOfAny(new[] { '/', '\\' }) + 1);
-            document.Element.Add(new XElement("attachment", new XAttribute("item", name), new XAttribute("name", fileName),
+            Document.Element.Add(new XElement("attachment", new XAttribute("item", Name), new XAttribute("name", fileName),
                 Convert.ToBase64String(File.ReadAllBytes(source))));
         }
     }

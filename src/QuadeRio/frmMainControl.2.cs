@@ -26,7 +26,6 @@ namespace QuadeRio
                     if( nStepIndex != -1 ) 
                     {
                         strBase = srcMboxFiles[0].ToString().Substring(nIndex+1, nStepIndex - nIndex - 1);
-                        nIndex = nStepIndex;
                     }
                 }
                 catch {}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -27,6 +28,24 @@ namespace QuadeRio.Tests
 
                 // Subject, day, month and year, joined by the program's hidden separators.
                 Assert.Equal(new[] { "First message#755#783#782024.eml" }, Converted(h, "*.eml"));
+            }
+        }
+
+        [Fact]
+        public void Mode1_KeepsTheFolderTreeInOnePst()
+        {
+            using (var h = new FormHarness())
+            {
+                h.AddMessage("Alice/Inbox/a1.eml", "First message", false);
+                h.AddMessage("Bob/Sent/b1.eml", "From Bob", false);
+                string pst = Path.Combine(h.Output, "mail.pst");
+                h.Set("outputPathBox.Text", FormHarness.Win(pst));
+
+                h.RunWorker("ExportMboxFiles");
+
+                using (ZipArchive archive = ZipFile.OpenRead(pst))
+                    Assert.Equal(new[] { "src/Alice/Inbox/1.msg", "src/Bob/Sent/1.msg" },
+                        archive.Entries.Select(e => e.FullName).Where(n => n.EndsWith(".msg")).OrderBy(n => n));
             }
         }
 
