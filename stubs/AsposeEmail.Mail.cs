@@ -15,8 +15,8 @@ namespace Aspose.Email.Mime
 {
     public class ContentType
     {
-        public string Name { get; set; }
-        public string MediaType { get; set; }
+        public string Name { get; internal set; }
+        internal string MediaType;
     }
 }
 
@@ -64,14 +64,14 @@ namespace Aspose.Email.Mail
 
     public class MailMessage
     {
-        public string Subject { get; set; }
+        public string Subject { get; internal set; }
         public MailAddressCollection From { get; } = new MailAddressCollection(new InternetAddressList());
         public MailAddressCollection To { get; } = new MailAddressCollection(new InternetAddressList());
         public MailAddressCollection CC { get; } = new MailAddressCollection(new InternetAddressList());
         public MailAddressCollection Bcc { get; } = new MailAddressCollection(new InternetAddressList());
-        public DateTime Date { get; set; }
+        public DateTime Date { get; internal set; }
         public string HtmlBody { get; set; }
-        public string TextBody { get; set; }
+        internal string TextBody;
         public List<LinkedResource> LinkedResources { get; } = new List<LinkedResource>();
         public List<Attachment> Attachments { get; } = new List<Attachment>();
 

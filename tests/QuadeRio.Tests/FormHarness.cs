@@ -24,6 +24,7 @@ namespace QuadeRio.Tests
         public FormHarness()
         {
             Directory.CreateDirectory(Output);
+            Form.blDemo = true;
             Form.strSourceDirectory = Win(Source);
             Set("outputPathBox.Text", Win(Output));
         }

@@ -120,6 +120,21 @@ namespace QuadeRio.Tests
         }
 
         [Fact]
+        public void ADemoRun_ConvertsAtMost25Files()
+        {
+            using (var h = new FormHarness())
+            {
+                for (int i = 10; i < 36; i++)
+                    h.AddMessage("Inbox/m" + i + ".eml", "Message " + i, false);
+
+                h.RunWorker("ExportMboxesForLoop");
+
+                Assert.Equal(25, Converted(h, "m*").Length);
+                Assert.DoesNotContain("m35.eml", Converted(h, "m*"));
+            }
+        }
+
+        [Fact]
         public void ACancelledRun_LeavesTheNextRunFreeToConvert()
         {
             using (var h = new FormHarness())
