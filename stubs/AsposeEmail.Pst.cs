@@ -20,6 +20,7 @@ namespace Aspose.Email.Outlook.Pst
         readonly ZipArchive archive;
         readonly Dictionary<StandardIpmFolder, FolderInfo> predefined = new Dictionary<StandardIpmFolder, FolderInfo>();
         string displayName = string.Empty;
+        bool disposed;
 
         PersonalStorage(string path)
         {
@@ -53,6 +54,9 @@ namespace Aspose.Email.Outlook.Pst
 
         public void Dispose()
         {
+            if (disposed)
+                return;
+            disposed = true;
             AddEntry("DisplayName.txt", s => new MemoryStream(Encoding.UTF8.GetBytes(displayName)).CopyTo(s));
             archive.Dispose();
         }

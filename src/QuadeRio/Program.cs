@@ -28,6 +28,10 @@ namespace QuadeRio
             }
 
             Application.Run(form);
+
+            // Ends a run that the closed window left going: Mono aborts background threads when
+            // Main returns, and the worker's catch would then show that abort in a box.
+            Environment.Exit(0);
         }
 
         /// <summary>

@@ -40,12 +40,13 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Closing the window during a conversion ends the worker thread, so that the program exits.
+        /// Closing the window during a conversion leaves the worker to end with the program, not
+        /// aborted, which its catch would show in a box.
         /// </summary>
         private void frmMainControl_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (worker != null && worker.IsAlive)
-                worker.Abort();
+                worker.IsBackground = true;
         }
 
         private void FinishStartup()

@@ -50,6 +50,32 @@ namespace QuadeRio.Tests
         }
 
         [Fact]
+        public void Mode1_SplitAfterAnEarlierRun_WritesOnePstPerTopFolder()
+        {
+            using (var h = new FormHarness())
+            {
+                h.AddMessage("Alice/Inbox/a1.eml", "First message", false);
+                h.AddMessage("Alice/Sent/a2.eml", "Second message", false);
+                h.AddMessage("Bob/Inbox/b1.eml", "From Bob", false);
+                h.Set("outputPathBox.Text", FormHarness.Win(Path.Combine(h.Output, "mail.pst")));
+                h.RunWorker("ExportMboxFiles");
+
+                // The form keeps the first run's closed storage, and the split run closes it again.
+                h.Set("outputPathBox.Text", FormHarness.Win(Path.Combine(h.Output, "split.pst")));
+                ((CheckBox)h.Get("optionCheckBox")).Checked = true;
+                h.RunWorker("ExportMboxFiles");
+
+                Func<string, string[]> messages = top =>
+                {
+                    using (ZipArchive archive = ZipFile.OpenRead(Path.Combine(h.Output, "split#78" + top + "#758")))
+                        return archive.Entries.Select(e => e.FullName).Where(n => n.EndsWith(".msg")).OrderBy(n => n).ToArray();
+                };
+                Assert.Equal(new[] { "Inbox/1.msg", "Sent/1.msg" }, messages("Alice"));
+                Assert.Equal(new[] { "Inbox/1.msg" }, messages("Bob"));
+            }
+        }
+
+        [Fact]
         public void Mode6_WritesOneCompleteMboxPerFolder()
         {
             using (var h = new FormHarness())

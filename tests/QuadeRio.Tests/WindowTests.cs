@@ -56,14 +56,20 @@ namespace QuadeRio.Tests
         public void ClosingDuringARun_EndsTheWorker()
         {
             using (var h = new FormHarness())
+            using (var release = new ManualResetEvent(false))
             {
-                var worker = new Thread(() => Thread.Sleep(Timeout.Infinite));
+                bool finished = false;
+                var worker = new Thread(() => { release.WaitOne(); finished = true; });
                 worker.Start();
                 h.Set("worker", worker);
 
                 h.Call("frmMainControl_FormClosing", h.Form, new FormClosingEventArgs(CloseReason.UserClosing, false));
 
-                Assert.True(worker.Join(5000));
+                // The run no longer keeps the program alive, and it is not aborted, which its catch
+                // would show in a box.
+                Assert.True(worker.IsBackground);
+                release.Set();
+                Assert.True(worker.Join(5000) && finished);
             }
         }
     }
