@@ -32,46 +32,31 @@ namespace QuadeRio.Tests
         }
 
         [Fact]
-        public void Mode1_KeepsTheFolderTreeInOnePst()
-        {
-            using (var h = new FormHarness())
-            {
-                h.AddMessage("Alice/Inbox/a1.eml", "First message", false);
-                h.AddMessage("Bob/Sent/b1.eml", "From Bob", false);
-                string pst = Path.Combine(h.Output, "mail.pst");
-                h.Set("outputPathBox.Text", FormHarness.Win(pst));
-
-                h.RunWorker("ExportMboxFiles");
-
-                using (ZipArchive archive = ZipFile.OpenRead(pst))
-                    Assert.Equal(new[] { "src/Alice/Inbox/1.msg", "src/Bob/Sent/1.msg" },
-                        archive.Entries.Select(e => e.FullName).Where(n => n.EndsWith(".msg")).OrderBy(n => n));
-            }
-        }
-
-        [Fact]
-        public void Mode1_SplitAfterAnEarlierRun_WritesOnePstPerTopFolder()
+        public void Mode1_KeepsTheFolderTreeInOnePst_ThenASplitRunWritesOnePerTopFolder()
         {
             using (var h = new FormHarness())
             {
                 h.AddMessage("Alice/Inbox/a1.eml", "First message", false);
                 h.AddMessage("Alice/Sent/a2.eml", "Second message", false);
                 h.AddMessage("Bob/Inbox/b1.eml", "From Bob", false);
+                Func<string, string[]> messages = name =>
+                {
+                    using (ZipArchive archive = ZipFile.OpenRead(Path.Combine(h.Output, name)))
+                        return archive.Entries.Select(e => e.FullName).Where(n => n.EndsWith(".msg")).OrderBy(n => n).ToArray();
+                };
                 h.Set("outputPathBox.Text", FormHarness.Win(Path.Combine(h.Output, "mail.pst")));
+
                 h.RunWorker("ExportMboxFiles");
+
+                Assert.Equal(new[] { "src/Alice/Inbox/1.msg", "src/Alice/Sent/1.msg", "src/Bob/Inbox/1.msg" }, messages("mail.pst"));
 
                 // The form keeps the first run's closed storage, and the split run closes it again.
                 h.Set("outputPathBox.Text", FormHarness.Win(Path.Combine(h.Output, "split.pst")));
                 ((CheckBox)h.Get("optionCheckBox")).Checked = true;
                 h.RunWorker("ExportMboxFiles");
 
-                Func<string, string[]> messages = top =>
-                {
-                    using (ZipArchive archive = ZipFile.OpenRead(Path.Combine(h.Output, "split#78" + top + "#758")))
-                        return archive.Entries.Select(e => e.FullName).Where(n => n.EndsWith(".msg")).OrderBy(n => n).ToArray();
-                };
-                Assert.Equal(new[] { "Inbox/1.msg", "Sent/1.msg" }, messages("Alice"));
-                Assert.Equal(new[] { "Inbox/1.msg" }, messages("Bob"));
+                Assert.Equal(new[] { "Inbox/1.msg", "Sent/1.msg" }, messages("split#78Alice#758"));
+                Assert.Equal(new[] { "Inbox/1.msg" }, messages("split#78Bob#758"));
             }
         }
 
