@@ -19,27 +19,14 @@ namespace Chilkat
 
     public class Tar
     {
-        bool unlocked;
-        string root;
-
         public string WriteFormat { get; set; }
 
         /// <summary>Always false: the stand-in holds no key.</summary>
-        public bool UnlockComponent(string unlockCode) => unlocked = false;
+        public bool UnlockComponent(string unlockCode) => false;
 
-        public bool AddDirRoot(string dirPath)
-        {
-            root = dirPath;
-            return Directory.Exists(dirPath);
-        }
+        public bool AddDirRoot(string dirPath) => Directory.Exists(dirPath);
 
-        /// <summary>Writes the added folder as a zip archive, only once unlocked.</summary>
-        public bool WriteTarGz(string path)
-        {
-            if (!unlocked || WriteFormat != "zip")
-                return false;
-            ZipFile.CreateFromDirectory(root, path);
-            return true;
-        }
+        /// <summary>Always false: the stand-in is never unlocked, and writes no archive.</summary>
+        public bool WriteTarGz(string path) => false;
     }
 }

@@ -96,7 +96,7 @@ namespace QuadeRio
                             }
                             else oFolderInfo = OutputStorage.RootFolder;
                         }
-                        catch {}
+                        catch { throw; }
                     }
                     else 
                     {
@@ -205,6 +205,7 @@ namespace QuadeRio
             }
             catch(Exception ex) 
             {
+                if( OutputStorage != null ) OutputStorage.Dispose();
                 DialogResult rs = MessageBox.Show(ex.Message);
                 ExportPSTEnableButton();
             }
@@ -242,12 +243,13 @@ namespace QuadeRio
                         // Removes an earlier unpacked copy before writing a new one.
                         if(System.IO.File.Exists(strTempDir)) File.Delete(strTempDir);
                         bool blReturn = GzipTool.UncompressFile(strCompressedFile, strTempDir);
+                        if(!blReturn) blCompress = false;
                     }
                 }
             }
-            catch {}
+            catch { blCompress = false; }
             // Always returns true, even after a failure; blCompress tells whether the file was
-            // gzip.
+            // gzip and has been unpacked.
             return true;
         }
     }

@@ -82,7 +82,7 @@ namespace QuadeRio
 
                     string strcfileName = folderPath + "\\" + strcFolderName + ".mbox";
 
-                    if (!File.Exists(strcfileName))
+                    if (mboxWriter == null || strcfileName != mboxFileName)
                     {
                         if (mboxWriter != null)
                         {
@@ -91,6 +91,7 @@ namespace QuadeRio
                         }
 
                         mboxWriter = new Aspose.Email.Formats.Mbox.MboxrdStorageWriter(strcfileName, false);
+                        mboxFileName = strcfileName;
                     }
                 }
 
@@ -284,7 +285,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mmNNew.From.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mmNNew.From.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mmNNew.From.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -293,7 +294,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mmNNew.To.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mmNNew.To.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mmNNew.To.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -302,7 +303,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mmNNew.CC.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mmNNew.CC.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mmNNew.CC.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -311,7 +312,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mmNNew.Bcc.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mmNNew.Bcc.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mmNNew.Bcc.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -320,14 +321,14 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mmNNew.Subject.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mmNNew.Subject.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mmNNew.Subject.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
                                 }
 
                                 if (strAttachmentNames.Length > 0)
-                                    strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + strAttachmentNames.ToString() + "</td></tr>";
+                                    strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
 
 
                                 strSubject = strSubject + "</tbody></table></td></tr></tbody></table>";
@@ -413,7 +414,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (pdfMailMessage.From.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + pdfMailMessage.From.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(pdfMailMessage.From.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -422,7 +423,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (pdfMailMessage.To.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + pdfMailMessage.To.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(pdfMailMessage.To.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -431,7 +432,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (pdfMailMessage.CC.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + pdfMailMessage.CC.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(pdfMailMessage.CC.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -440,7 +441,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (pdfMailMessage.Bcc.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + pdfMailMessage.Bcc.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(pdfMailMessage.Bcc.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -450,10 +451,10 @@ namespace QuadeRio
                                 {
                                     if (pdfMailMessage.Subject.ToString().Length > 0)
                                     {
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + pdfMailMessage.Subject.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(pdfMailMessage.Subject.ToString()) + "</td></tr>";
 
                                         strNewSubject = pdfMailMessage.Subject.ToString();
-                                        strNewSubject.Trim();
+                                        strNewSubject = strNewSubject.Trim();
                                         strNewSubject = strNewSubject.Replace(':', '_');
                                         strNewSubject = strNewSubject.Replace('*', '_');
                                         strNewSubject = strNewSubject.Replace('?', '_');
@@ -474,7 +475,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (strAttachmentNames.Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + strAttachmentNames.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -578,14 +579,15 @@ namespace QuadeRio
                                         if (strCName != null)
                                         {
                                             strCName = AttachmentFileName(strCName);
-                                            attach.Save(folderPath + "\\" + strCName);
+                                            string strAttachTemp = System.IO.Path.GetTempFileName();
+                                            attach.Save(strAttachTemp);
                                             string AttachedFile = folderPath + "\\" + strCName;
 
-                                            PdfFileSpecification pfs = PdfFileSpecification.FileEmbedded(wri, AttachedFile, AttachedFile, null); // create a file spec object
+                                            PdfFileSpecification pfs = PdfFileSpecification.FileEmbedded(wri, strAttachTemp, AttachedFile, null); // create a file spec object
                                             wri.AddFileAttachment(AttachedFile, pfs); // add the attachment to PDF.
 
-                                            if (File.Exists(AttachedFile) == true)
-                                                File.Delete(AttachedFile);
+                                            if (File.Exists(strAttachTemp) == true)
+                                                File.Delete(strAttachTemp);
                                         }
                                     }
                                     catch
@@ -594,6 +596,7 @@ namespace QuadeRio
                                 }
 
                                 document.Close();
+                                pdfReader.Close();
 
                                 //// When attachments were embedded, the stamped PDF becomes the final file
                                 if (File.Exists(strFinalPdfFull) == true)
@@ -702,7 +705,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessage.From.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessage.From.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessage.From.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -711,7 +714,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessage.To.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessage.To.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessage.To.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -720,7 +723,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessage.CC.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessage.CC.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessage.CC.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -728,7 +731,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessage.Bcc.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessage.Bcc.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessage.Bcc.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -738,10 +741,10 @@ namespace QuadeRio
                                 {
                                     if (mulHtmlMailMessage.Subject.ToString().Length > 0)
                                     {
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessage.Subject.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessage.Subject.ToString()) + "</td></tr>";
 
                                         strNewSubject = mulHtmlMailMessage.Subject.ToString();
-                                        strNewSubject.Trim();
+                                        strNewSubject = strNewSubject.Trim();
                                         strNewSubject = strNewSubject.Replace(':', '_');
                                         strNewSubject = strNewSubject.Replace('*', '_');
                                         strNewSubject = strNewSubject.Replace('?', '_');
@@ -762,7 +765,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (strAttachmentNames.Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + strAttachmentNames.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -784,12 +787,12 @@ namespace QuadeRio
                                 string strNewMulHtmlFilename = string.Empty;
 
                                 strNewMulHtmlSubject = BuildMessageFileName(mulHtmlMailMessage, num, strTreePath);
-                                strNewMulHtmlFilename = folderPath + "\\" + strNewMulHtmlSubject + "_withAtttachments.eml";
+                                strNewMulHtmlFilename = folderPath + "\\" + strNewMulHtmlSubject + "_withAtttachments.tif";
 
                                 if (File.Exists(strNewMulHtmlFilename) == true)
                                 {
                                     strNewMulHtmlFilename = string.Empty;
-                                    strNewMulHtmlFilename = folderPath + "\\" + strNewMulHtmlSubject + "_" + num.ToString() + "_withAtttachments.eml";
+                                    strNewMulHtmlFilename = folderPath + "\\" + strNewMulHtmlSubject + "_" + num.ToString() + "_withAtttachments.tif";
                                 }
 
                                 try
@@ -803,7 +806,7 @@ namespace QuadeRio
                                 if (System.IO.File.Exists(strNewMulHtmlFilename) == true)
                                     System.IO.File.Delete(strNewMulHtmlFilename);
                                 else
-                                    strNewMulHtmlFilename = folderPath + "\\" + num.ToString() + ".pdf";
+                                    strNewMulHtmlFilename = folderPath + "\\" + num.ToString() + ".tif";
 
                                 Aspose.Email.Printing.MailPrinter mailPrinter = new Aspose.Email.Printing.MailPrinter();
                                 mailPrinter.FormattingFlags = Aspose.Email.Printing.MessageFormattingFlags.None;
@@ -822,6 +825,7 @@ namespace QuadeRio
                             string strNewFilename1 = string.Empty;
 
                             strNewSubject1 = BuildMessageFileName(mailMessage, num, strTreePath);
+                            if (processedCount == 3) strNewSubject1 += "_MHTML";
 
                             strNewFilename1 = folderPath + "\\" + strNewSubject1 + ".eml";
 
@@ -845,9 +849,7 @@ namespace QuadeRio
                             else
                                 strNewFilename1 = folderPath + "\\" + num.ToString() + ".eml";
 
-                            if (processedCount == 3) strNewFilename1 += "_MHTML";
-
-                            mailMessage.Save(strNewFilename1, SaveOptions.DefaultEml);
+                            mailMessage.Save(strNewFilename1, processedCount == 3 ? SaveOptions.DefaultMhtml : SaveOptions.DefaultEml);
                         }
                         else if (iSavingType == 10) //Lotus Notes NSF document
                         {
@@ -1128,7 +1130,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessageNew.From.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.From.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.From.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1137,7 +1139,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessageNew.To.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.To.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.To.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1146,7 +1148,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessageNew.CC.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.CC.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.CC.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1154,7 +1156,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessageNew.Bcc.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.Bcc.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.Bcc.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1164,10 +1166,10 @@ namespace QuadeRio
                                 {
                                     if (mulHtmlMailMessageNew.Subject.ToString().Length > 0)
                                     {
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.Subject.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.Subject.ToString()) + "</td></tr>";
 
                                         strNewSubjectNew = mulHtmlMailMessageNew.Subject.ToString();
-                                        strNewSubjectNew.Trim();
+                                        strNewSubjectNew = strNewSubjectNew.Trim();
                                         strNewSubjectNew = strNewSubjectNew.Replace(':', '_');
                                         strNewSubjectNew = strNewSubjectNew.Replace('*', '_');
                                         strNewSubjectNew = strNewSubjectNew.Replace('?', '_');
@@ -1188,7 +1190,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (strAttachmentNames.Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + strAttachmentNames.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1320,7 +1322,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessageNew.From.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.From.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanFrom + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.From.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1329,7 +1331,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessageNew.To.ToString().Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.To.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanTo + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.To.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1338,7 +1340,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessageNew.CC.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.CC.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanCc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.CC.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1346,7 +1348,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (mulHtmlMailMessageNew.Bcc.Count > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.Bcc.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanBcc + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.Bcc.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1356,10 +1358,10 @@ namespace QuadeRio
                                 {
                                     if (mulHtmlMailMessageNew.Subject.ToString().Length > 0)
                                     {
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + mulHtmlMailMessageNew.Subject.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanSubject + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(mulHtmlMailMessageNew.Subject.ToString()) + "</td></tr>";
 
                                         strNewSubjectNew = mulHtmlMailMessageNew.Subject.ToString();
-                                        strNewSubjectNew.Trim();
+                                        strNewSubjectNew = strNewSubjectNew.Trim();
                                         strNewSubjectNew = strNewSubjectNew.Replace(':', '_');
                                         strNewSubjectNew = strNewSubjectNew.Replace('*', '_');
                                         strNewSubjectNew = strNewSubjectNew.Replace('?', '_');
@@ -1380,7 +1382,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (strAttachmentNames.Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + strAttachmentNames.ToString() + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
                                 }
                                 catch
                                 {

@@ -620,16 +620,16 @@ namespace QuadeRio
                     // converted folder stays in place.
                     if (success)
                     {
-                        tar.WriteFormat = "zip";
+                        tar.WriteFormat = "gnu";
                         success = tar.AddDirRoot(strTarGzPath);
                         if (success)
                         {
                             // Drops everything from the last dot, so "Mail.v2" becomes "Mail" and
-                            // the archive path is "D:\Out\Mail.zip". The archive is written next
+                            // the archive path is "D:\Out\Mail.tar.gz". The archive is written next
                             // to the folder it packs, not inside it.
                             intLastIndex = strDestDirectoryOnly.LastIndexOf('.');
                             if (intLastIndex != -1) strDestDirectoryOnly = strDestDirectoryOnly.Remove(intLastIndex, strDestDirectoryOnly.Length - intLastIndex);
-                            strTarGzAbsolutePath = strDestDirectory + "\\" + strDestDirectoryOnly + ".zip";
+                            strTarGzAbsolutePath = strDestDirectory + "\\" + strDestDirectoryOnly + ".tar.gz";
                             success = tar.WriteTarGz(strTarGzAbsolutePath);
                             if (success)
                             {
@@ -651,7 +651,8 @@ namespace QuadeRio
                 if (cancelRequested) messageBoxText = "Conversion stopped by user.";
 
                 // Reports the archive path rather than the output folder, because a successful
-                // archive removes that folder.
+                // archive removes that folder. Without an archive the folder stays, and is reported.
+                if (Directory.Exists(strTarGzPath)) strTarGzAbsolutePath = strTarGzPath;
                 messageBoxText += "\n\nThe converted files have been created in: " + strTarGzAbsolutePath;
                 string strDir = "";
                 string strFileDir = strTarGzAbsolutePath;
@@ -659,7 +660,7 @@ namespace QuadeRio
                 int index2 = strFileDir.LastIndexOf('\\');
                 if (index2 != -1)
                 {
-                    // Keeps the trailing backslash, so "D:\Out\Mail.zip" gives "D:\Out\". strDir
+                    // Keeps the trailing backslash, so "D:\Out\Mail.tar.gz" gives "D:\Out\". strDir
                     // is set only when the archive path contains a backslash, and Explorer opens
                     // only in that case.
                     strDir = strFileDir.Substring(0);
@@ -785,7 +786,7 @@ namespace QuadeRio
 
 
                     // Requires each file path to start with strSourceDirectory plus one separator.
-                    // A shorter entry ends the run, and Word is then not closed here.
+                    // A shorter entry ends the run, and Word is then closed in the outer catch.
                     string strDbPath = srcMboxFiles[k].ToString().Substring(s + 1);
 
                     index = strSourceDirectory.ToString().LastIndexOf('\\');
@@ -809,8 +810,8 @@ namespace QuadeRio
                 }
 
                 // Reached when the loop ends or breaks. An exception inside the loop goes to the
-                // outer catch and skips this call. Failures closing Word are ignored so the result
-                // is still reported.
+                // outer catch, which closes Word instead. Failures closing Word are ignored so the
+                // result is still reported.
                 try
                 {
                     officeConverter.CloseWord();
@@ -853,7 +854,11 @@ namespace QuadeRio
                 }
 
             }
-            catch (Exception e2) { System.Windows.Forms.DialogResult resulta = MessageBox.Show("" + e2.Message); }
+            catch (Exception e2)
+            {
+                try { officeConverter.CloseWord(); } catch { }
+                System.Windows.Forms.DialogResult resulta = MessageBox.Show("" + e2.Message);
+            }
             return;
         }
         /// <summary>
@@ -967,8 +972,8 @@ namespace QuadeRio
                     k++;
                 }
 
-                // Runs only if the loop finished or broke. An exception in the loop skips it, and
-                // close failures are ignored.
+                // Runs only if the loop finished or broke; after an exception in the loop the outer
+                // catch closes Word. Close failures are ignored.
                 try
                 {
                     officeConverter.CloseWord();
@@ -1005,7 +1010,11 @@ namespace QuadeRio
                 {
                 }
             }
-            catch (Exception e2) { System.Windows.Forms.DialogResult results = MessageBox.Show(e2.Message); }
+            catch (Exception e2)
+            {
+                try { officeConverter.CloseWord(); } catch { }
+                System.Windows.Forms.DialogResult results = MessageBox.Show(e2.Message);
+            }
             return;
         }
 

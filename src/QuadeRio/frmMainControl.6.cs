@@ -16,6 +16,9 @@ namespace QuadeRio
         string strLanBcc = "Bcc";
         string strLanAttachments = "Attachments";
 
+        // The .mbox file that mboxWriter writes.
+        string mboxFileName;
+
         /// <summary>
         /// The eleven entries of the list are the naming styles 0 to 10 of BuildMessageFileName.
         /// </summary>

@@ -120,6 +120,7 @@ namespace QuadeRio
 
             size = graphics.MeasureString(ResourceStrings.LocalizedStrings.GetString(1), this.Font);
             double areaWidth = size.Width;
+            graphics.Dispose();
 
             string unitOfLength = ResourceStrings.LocalizedStrings.GetString(1);
 
@@ -271,7 +272,7 @@ namespace QuadeRio
                 if (0 < (nameSpace.From).ToString().Length)
                 {
                     strFrom = ((nameSpace.From).ToString());
-                    strFrom.Trim();
+                    strFrom = strFrom.Trim();
                     strFrom = strFrom.Replace(':', '_');
                     strFrom = strFrom.Replace('*', '_');
                     strFrom = strFrom.Replace('?', '_');

@@ -110,7 +110,7 @@ namespace QuadeRio.Tests
             {
                 Convert(h, 6, h.AddMessage("a1.eml", "First message", true));
 
-                byte[] page = File.ReadAllBytes(Path.Combine(h.Output, "a1_withAtttachments.eml"));
+                byte[] page = File.ReadAllBytes(Path.Combine(h.Output, "a1_withAtttachments.tif"));
                 Assert.Equal("II*", Encoding.ASCII.GetString(page, 0, 3));
                 Assert.Equal(Mail.AttachmentText, File.ReadAllText(Path.Combine(h.Output + "#1310", Mail.Attachment)));
             }
@@ -121,6 +121,8 @@ namespace QuadeRio.Tests
         {
             using (var h = new FormHarness())
             {
+                // An earlier file in the output folder that has the attachment's name stays.
+                File.WriteAllText(Path.Combine(h.Output, Mail.Attachment), "earlier file");
                 Convert(h, 5, h.AddMessage("a1.eml", "First message", true));
 
                 string pdf = Path.Combine(h.Output, "a1.pdf");
@@ -129,6 +131,8 @@ namespace QuadeRio.Tests
                 string raw = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(pdf));
                 Assert.Contains("/EmbeddedFile", raw);
                 Assert.Contains(Mail.Attachment, raw);
+                Assert.Contains("<</Size " + Mail.AttachmentText.Length + ">>", raw);
+                Assert.Equal("earlier file", File.ReadAllText(Path.Combine(h.Output, Mail.Attachment)));
             }
         }
 

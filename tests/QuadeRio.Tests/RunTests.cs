@@ -75,6 +75,15 @@ namespace QuadeRio.Tests
                 string[] inbox = File.ReadAllLines(Path.Combine(h.Output, "src", "Alice", "Inbox", "Inbox.mbox"));
                 Assert.Equal(2, inbox.Count(l => l.StartsWith("From alice@example.com ")));
                 Assert.Contains("Subject: From Bob", File.ReadAllLines(Path.Combine(h.Output, "src", "Bob", "Sent", "Sent.mbox")));
+
+                // A second run into the same folder writes each .mbox anew from its own folder.
+                File.WriteAllText(Path.Combine(h.Source, "Bob", "Sent", "b1.eml"), Mail.Eml("Changed by Bob", false));
+                h.RunWorker("ExportMboxFilesVerbose");
+
+                inbox = File.ReadAllLines(Path.Combine(h.Output, "src", "Alice", "Inbox", "Inbox.mbox"));
+                Assert.Equal(2, inbox.Count(l => l.StartsWith("From alice@example.com ")));
+                string[] sent = File.ReadAllLines(Path.Combine(h.Output, "src", "Bob", "Sent", "Sent.mbox"));
+                Assert.Equal(new[] { "Subject: Changed by Bob" }, sent.Where(l => l.StartsWith("Subject: ")));
             }
         }
 
@@ -104,7 +113,7 @@ namespace QuadeRio.Tests
                 h.RunWorker("ArchiveExportToTarGz");
 
                 Assert.Equal(new[] { "a1.eml" }, Converted(h, "*.eml"));
-                Assert.Empty(Directory.GetFiles(h.Root, "*.zip"));
+                Assert.Empty(Directory.GetFiles(h.Root, "*.tar.gz"));
             }
         }
 
@@ -124,7 +133,10 @@ namespace QuadeRio.Tests
 
                     Assert.Equal("Start", h.Get("startButton.Text"));
                     Assert.True((bool)h.Get("editionComboBox.Enabled"));
+                    // Mode 3 writes each message as MHTML, with the suffix before the extension.
                     string converted = Directory.GetFiles(h.Output, "a1*", SearchOption.AllDirectories).Single();
+                    Assert.Equal("a1_MHTML.eml", Path.GetFileName(converted));
+                    Assert.Contains("multipart/related", File.ReadAllText(converted));
                     File.Delete(converted);
                 }
             }
