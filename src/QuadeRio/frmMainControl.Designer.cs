@@ -381,7 +381,7 @@ namespace QuadeRio
             RightToLeft = System.Windows.Forms.RightToLeft.No;
             StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             Text = "Convert Mails From Any Account To Domino (E-Mail)";
-            Load += new System.EventHandler(OnFormShown);
+            Load += new System.EventHandler(OnFormLoad);
             ((System.ComponentModel.ISupportInitialize)fileGrid).EndInit();
             ((System.ComponentModel.ISupportInitialize)logoPictureBox).EndInit();
             ((System.ComponentModel.ISupportInitialize)bannerPictureBox).EndInit();

@@ -8,7 +8,7 @@ namespace QuadeRio
 {
     public partial class frmMainControl : System.Windows.Forms.Form
     {
-        public delegate void CloseDelagate();
+        public delegate void CloseDelegate();
 
         private delegate void WorkerDoneDelegate();
         private delegate void ProgressReportDelegate(int Total);
@@ -119,21 +119,21 @@ namespace QuadeRio
                             if (processedCount == 0)
                                 worker = new Thread(ImportMboxFiles);
                             else if (processedCount == 3 || processedCount == 4)
-                                worker = new Thread(ExportMboxesForLoop);
+                                worker = new Thread(ExportMboxesAsEml);
                             else if (processedCount == 2)
-                                worker = new Thread(ExportMboxesWhileLoop);
+                                worker = new Thread(ExportMboxesAsMsg);
                             else if (processedCount == 5)
-                                worker = new Thread(ExportMboxesMode5);
+                                worker = new Thread(ExportMboxesAsPdf);
                             else if (processedCount == 6)
-                                worker = new Thread(ExportMboxFilesVerbose);
+                                worker = new Thread(ExportMboxesAsMbox);
                             else if (processedCount == 7 || processedCount == 8)
-                                worker = new Thread(ExportMboxFiles2);
+                                worker = new Thread(ExportMboxesAsHtml);
                             else if (processedCount == 9)
-                                worker = new Thread(ExportMboxesMode6);
+                                worker = new Thread(ExportMboxesAsTiff);
                             else if (processedCount == 10)
-                                worker = new Thread(ExportMboxesWithWordA);
+                                worker = new Thread(ExportMboxesAsExcel);
                             else if (processedCount == 11)
-                                worker = new Thread(ExportMboxesWithWordB);
+                                worker = new Thread(ExportMboxesAsRtf);
                             else if (processedCount == 12)
                                 worker = new Thread(ArchiveExportToTarGz);
                             if (worker != null)
@@ -149,8 +149,8 @@ namespace QuadeRio
                         } 
                         else if (outputKind == "S")
                         {
-                            // Single-file output always uses ExportMboxFiles, whatever the mode.
-                            worker = new Thread(ExportMboxFiles);
+                            // Single-file output always uses ExportMboxesToPst, whatever the mode.
+                            worker = new Thread(ExportMboxesToPst);
                             if (worker != null)
                             {
                                 startButton.Text = "Cancel";

@@ -9,9 +9,9 @@ namespace QuadeRio
     public partial class frmMainControl : Form
     {
 
-        private void ExportMboxesForLoop()
+        private void ExportMboxesAsEml()
         {
-            ExportMboxesForLoop(2);
+            ExportMboxesAs(2);
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace QuadeRio
         /// and opens the folder. An exception that is not caught inside ends the run showing only
         /// its message, and the completion messages are then skipped.
         /// </summary>
-        private void ExportMboxesForLoop(int iSavingType)
+        private void ExportMboxesAs(int iSavingType)
         {
             try
             {
@@ -135,7 +135,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -165,9 +165,9 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Same steps as ExportMboxesForLoop, with mode 1 passed to ReadFolderStructure.
+        /// Same steps as ExportMboxesAs, with mode 1 passed to ReadFolderStructure.
         /// </summary>
-        private void ExportMboxesWhileLoop()
+        private void ExportMboxesAsMsg()
         {
             try
             {
@@ -247,7 +247,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -277,9 +277,9 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Same steps as ExportMboxesForLoop, with mode 5.
+        /// Same steps as ExportMboxesAs, with mode 5.
         /// </summary>
-        private void ExportMboxesMode5()
+        private void ExportMboxesAsPdf()
         {
             try
             {
@@ -359,7 +359,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -389,9 +389,9 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Same steps as ExportMboxesForLoop, with mode 6.
+        /// Same steps as ExportMboxesAs, with mode 6.
         /// </summary>
-        private void ExportMboxesMode6()
+        private void ExportMboxesAsTiff()
         {
             try
             {
@@ -471,7 +471,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -667,7 +667,7 @@ namespace QuadeRio
                     strDir = strDir.Remove(index2 + 1);
                 }
 
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -699,7 +699,7 @@ namespace QuadeRio
         /// Converts with mode 7 through UseOffice. Word is started once before the loop and closed
         /// once after it, not once per file.
         /// </summary>
-        private void ExportMboxesWithWordA()
+        private void ExportMboxesAsExcel()
         {
             try
             {
@@ -825,7 +825,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
@@ -862,9 +862,9 @@ namespace QuadeRio
             return;
         }
         /// <summary>
-        /// Same steps as ExportMboxesWithWordA, with mode 8 and an explicit while loop over k.
+        /// Same steps as ExportMboxesAsExcel, with mode 8 and an explicit while loop over k.
         /// </summary>
-        private void ExportMboxesWithWordB()
+        private void ExportMboxesAsRtf()
         {
             try
             {
@@ -987,7 +987,7 @@ namespace QuadeRio
                 messageBoxText += "\n\nThe converted files have been created in: " + outputPathBox.Text.Trim();
                 string strDir = outputPathBox.Text;
 
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
                 DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)

@@ -8,7 +8,7 @@ namespace QuadeRio
 {
     public partial class frmMainControl : Form
     {
-        private void ExportMboxFiles()
+        private void ExportMboxesToPst()
         {
             try
             {
@@ -178,7 +178,7 @@ namespace QuadeRio
                     strCurrentPath = strCurrentPath.Remove(nCurrentPos+1);
                 }
 
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
                 DialogResult rst = TopMostMessageBox.Show(strIndication, strMessageBoxCaption);
 
@@ -207,7 +207,7 @@ namespace QuadeRio
             {
                 if( OutputStorage != null ) OutputStorage.Dispose();
                 DialogResult rs = MessageBox.Show(ex.Message);
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
             }
         }
 

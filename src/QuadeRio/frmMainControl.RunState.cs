@@ -28,7 +28,7 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Keeps the ".pst" ending that ExportMboxFiles cuts off when it names split files.
+        /// Keeps the ".pst" ending that ExportMboxesToPst cuts off when it names split files.
         /// </summary>
         private void OnSaveFileOk(object sender, CancelEventArgs e)
         {
@@ -67,11 +67,11 @@ namespace QuadeRio
         /// Sets the window back for the next run. Each worker calls it on its own thread before it
         /// shows the result.
         /// </summary>
-        private void ExportPSTEnableButton()
+        private void EnableButtonsAfterRun()
         {
             if (InvokeRequired)
             {
-                Invoke(new WorkerDoneDelegate(ExportPSTEnableButton));
+                Invoke(new WorkerDoneDelegate(EnableButtonsAfterRun));
                 return;
             }
 
@@ -119,14 +119,14 @@ namespace QuadeRio
             return strOutputPath;
         }
 
-        private void ExportMboxFilesVerbose()
+        private void ExportMboxesAsMbox()
         {
-            ExportMboxesForLoop(4);
+            ExportMboxesAs(4);
         }
 
-        private void ExportMboxFiles2()
+        private void ExportMboxesAsHtml()
         {
-            ExportMboxesForLoop(3);
+            ExportMboxesAs(3);
         }
     }
 }

@@ -154,7 +154,7 @@ namespace QuadeRio
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void OnFormShown(object sender, System.EventArgs e)
+        private void OnFormLoad(object sender, System.EventArgs e)
         {
             bool initialized = InitializeUiState();
             FinishStartup();
@@ -416,7 +416,7 @@ namespace QuadeRio
 
                     DialogResult dlgResult = TopMostMessageBox.Show(sMsg, strMessageBoxCaption, MessageBoxButtons.OK);
 
-                    ExportPSTEnableButton();
+                    EnableButtonsAfterRun();
 
                     return;
                 }
@@ -559,7 +559,7 @@ namespace QuadeRio
 
                 // The buttons are re-enabled before the modal box, which blocks until it is
                 // dismissed.
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
 
                 TopMostMessageBox.Show(msg, strMessageBoxCaption);
 
@@ -591,7 +591,7 @@ namespace QuadeRio
             catch (Exception msgex)
             {
                 DialogResult dlgResult = MessageBox.Show(msgex.Message);
-                ExportPSTEnableButton();
+                EnableButtonsAfterRun();
             }
         }
 

@@ -24,7 +24,7 @@ namespace QuadeRio.Tests
                 h.AddMessage("a1.eml", "First message", false);
                 ((ComboBox)h.Get("formatComboBox")).SelectedIndex = 1;
 
-                h.RunWorker("ExportMboxesForLoop");
+                h.RunWorker("ExportMboxesAsEml");
 
                 // Subject, day, month and year, joined by the program's hidden separators.
                 Assert.Equal(new[] { "First message#755#783#782024.eml" }, Converted(h, "*.eml"));
@@ -46,14 +46,14 @@ namespace QuadeRio.Tests
                 };
                 h.Set("outputPathBox.Text", FormHarness.Win(Path.Combine(h.Output, "mail.pst")));
 
-                h.RunWorker("ExportMboxFiles");
+                h.RunWorker("ExportMboxesToPst");
 
                 Assert.Equal(new[] { "src/Alice/Inbox/1.msg", "src/Alice/Sent/1.msg", "src/Bob/Inbox/1.msg" }, messages("mail.pst"));
 
                 // The form keeps the first run's closed storage, and the split run closes it again.
                 h.Set("outputPathBox.Text", FormHarness.Win(Path.Combine(h.Output, "split.pst")));
                 ((CheckBox)h.Get("optionCheckBox")).Checked = true;
-                h.RunWorker("ExportMboxFiles");
+                h.RunWorker("ExportMboxesToPst");
 
                 Assert.Equal(new[] { "Inbox/1.msg", "Sent/1.msg" }, messages("split#78Alice#758"));
                 Assert.Equal(new[] { "Inbox/1.msg" }, messages("split#78Bob#758"));
@@ -69,7 +69,7 @@ namespace QuadeRio.Tests
                 h.AddMessage("Alice/Inbox/a2.eml", "Second message", false);
                 h.AddMessage("Bob/Sent/b1.eml", "From Bob", false);
 
-                h.RunWorker("ExportMboxFilesVerbose");
+                h.RunWorker("ExportMboxesAsMbox");
 
                 Assert.Equal(new[] { "Inbox.mbox", "Sent.mbox" }, Converted(h, "*.mbox"));
                 string[] inbox = File.ReadAllLines(Path.Combine(h.Output, "src", "Alice", "Inbox", "Inbox.mbox"));
@@ -78,7 +78,7 @@ namespace QuadeRio.Tests
 
                 // A second run into the same folder writes each .mbox anew from its own folder.
                 File.WriteAllText(Path.Combine(h.Source, "Bob", "Sent", "b1.eml"), Mail.Eml("Changed by Bob", false));
-                h.RunWorker("ExportMboxFilesVerbose");
+                h.RunWorker("ExportMboxesAsMbox");
 
                 inbox = File.ReadAllLines(Path.Combine(h.Output, "src", "Alice", "Inbox", "Inbox.mbox"));
                 Assert.Equal(2, inbox.Count(l => l.StartsWith("From alice@example.com ")));
@@ -97,7 +97,7 @@ namespace QuadeRio.Tests
                 h.AddMessage("Inbox/a1.eml", "First message", false);
                 h.Set("processedCount", mode);
 
-                h.RunWorker("ExportMboxFiles2");
+                h.RunWorker("ExportMboxesAsHtml");
 
                 Assert.Equal(new[] { expected }, Converted(h, "a1_*"));
             }
@@ -150,7 +150,7 @@ namespace QuadeRio.Tests
                 for (int i = 10; i < 36; i++)
                     h.AddMessage("Inbox/m" + i + ".eml", "Message " + i, false);
 
-                h.RunWorker("ExportMboxesForLoop");
+                h.RunWorker("ExportMboxesAsEml");
 
                 Assert.Equal(25, Converted(h, "m*").Length);
                 Assert.DoesNotContain("m35.eml", Converted(h, "m*"));
@@ -165,10 +165,10 @@ namespace QuadeRio.Tests
                 h.AddMessage("Inbox/a1.eml", "First message", false);
                 h.Set("cancelRequested", true);
 
-                h.RunWorker("ExportMboxesWhileLoop");
+                h.RunWorker("ExportMboxesAsMsg");
                 Assert.Empty(Converted(h, "*.msg"));
 
-                h.RunWorker("ExportMboxesWhileLoop");
+                h.RunWorker("ExportMboxesAsMsg");
                 Assert.Equal(new[] { "a1.msg" }, Converted(h, "*.msg"));
             }
         }
