@@ -34,14 +34,14 @@ namespace QuadeRio
             bannerPictureBox = new System.Windows.Forms.PictureBox();
             upgradeButton = new System.Windows.Forms.Button();
             formatComboBox = new System.Windows.Forms.ComboBox();
-            editionComboBox = new System.Windows.Forms.ComboBox();
+            modeComboBox = new System.Windows.Forms.ComboBox();
             formatLabel = new System.Windows.Forms.Label();
             folderLabel = new System.Windows.Forms.Label();
             startButton = new System.Windows.Forms.Button();
             versionLabel = new System.Windows.Forms.Label();
             browseButton2 = new System.Windows.Forms.Button();
             iconPictureBox = new System.Windows.Forms.PictureBox();
-            optionCheckBox = new System.Windows.Forms.CheckBox();
+            splitPstCheckBox = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)fileGrid).BeginInit();
             ((System.ComponentModel.ISupportInitialize)logoPictureBox).BeginInit();
             ((System.ComponentModel.ISupportInitialize)bannerPictureBox).BeginInit();
@@ -245,17 +245,17 @@ namespace QuadeRio
             formatComboBox.TabIndex = 84;
             formatComboBox.SelectedIndexChanged += new System.EventHandler(OnFormatChanged);
             // 
-            // editionComboBox
+            // modeComboBox
             // 
-            editionComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            editionComboBox.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            editionComboBox.FormattingEnabled = true;
-            editionComboBox.Items.AddRange(new object[] { "iCloud Imap Advance", "Nessuno", "GMX Imap Advance", "Nessuno", "Live Mail Imap Advance", "Exchange Imap Advance", "Exchange Pop3 Advance", "Exchange Msgraph", "Nessuno", "Nessuno", "Nessuno", "Nessuno", "Nessuno" });
-            editionComboBox.Location = new System.Drawing.Point(205, 28);
-            editionComboBox.Name = "cbo_server";
-            editionComboBox.Size = new System.Drawing.Size(118, 24);
-            editionComboBox.TabIndex = 86;
-            editionComboBox.SelectedIndexChanged += new System.EventHandler(OnModeChanged);
+            modeComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            modeComboBox.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            modeComboBox.FormattingEnabled = true;
+            modeComboBox.Items.AddRange(new object[] { "iCloud Imap Advance", "Nessuno", "GMX Imap Advance", "Nessuno", "Live Mail Imap Advance", "Exchange Imap Advance", "Exchange Pop3 Advance", "Exchange Msgraph", "Nessuno", "Nessuno", "Nessuno", "Nessuno", "Nessuno" });
+            modeComboBox.Location = new System.Drawing.Point(205, 28);
+            modeComboBox.Name = "cbo_server";
+            modeComboBox.Size = new System.Drawing.Size(118, 24);
+            modeComboBox.TabIndex = 86;
+            modeComboBox.SelectedIndexChanged += new System.EventHandler(OnModeChanged);
             // 
             // formatLabel
             // 
@@ -333,16 +333,16 @@ namespace QuadeRio
             iconPictureBox.TabIndex = 93;
             iconPictureBox.TabStop = false;
             // 
-            // optionCheckBox
+            // splitPstCheckBox
             // 
-            optionCheckBox.AutoSize = true;
-            optionCheckBox.Enabled = false;
-            optionCheckBox.Location = new System.Drawing.Point(374, 33);
-            optionCheckBox.Name = "chk_attchment_Document";
-            optionCheckBox.Size = new System.Drawing.Size(134, 17);
-            optionCheckBox.TabIndex = 96;
-            optionCheckBox.Text = "Convert Attactment";
-            optionCheckBox.UseVisualStyleBackColor = true;
+            splitPstCheckBox.AutoSize = true;
+            splitPstCheckBox.Enabled = false;
+            splitPstCheckBox.Location = new System.Drawing.Point(374, 33);
+            splitPstCheckBox.Name = "chk_attchment_Document";
+            splitPstCheckBox.Size = new System.Drawing.Size(134, 17);
+            splitPstCheckBox.TabIndex = 96;
+            splitPstCheckBox.Text = "Convert Attactment";
+            splitPstCheckBox.UseVisualStyleBackColor = true;
             // 
             // frmMainControl
             // 
@@ -350,13 +350,13 @@ namespace QuadeRio
             BackColor = System.Drawing.Color.Khaki;
             BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             ClientSize = new System.Drawing.Size(629, 281);
-            Controls.Add(optionCheckBox);
+            Controls.Add(splitPstCheckBox);
             Controls.Add(browseButton2);
             Controls.Add(versionLabel);
             Controls.Add(startButton);
             Controls.Add(folderLabel);
             Controls.Add(formatLabel);
-            Controls.Add(editionComboBox);
+            Controls.Add(modeComboBox);
             Controls.Add(formatComboBox);
             Controls.Add(upgradeButton);
             Controls.Add(bannerPictureBox);

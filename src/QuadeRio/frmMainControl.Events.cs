@@ -15,16 +15,16 @@ namespace QuadeRio
 
         /// <summary>
         /// Resets the output path on every mode change. Index 1 means a single PST file (outputKind
-        /// "S"); every other index means a folder (outputKind "D"). processedCount keeps the index
+        /// "S"); every other index means a folder (outputKind "D"). selectedMode keeps the index
         /// for OnStartClick and OnBrowseClick.
         /// </summary>
         private void OnModeChanged(object sender, EventArgs e)
         {
             outputPathBox.Text = "";
-            processedCount = editionComboBox.SelectedIndex;
-            if (processedCount == 1)
+            selectedMode = modeComboBox.SelectedIndex;
+            if (selectedMode == 1)
             {
-                optionCheckBox.Enabled = true;
+                splitPstCheckBox.Enabled = true;
                 formatComboBox.Enabled = false;
                 outputPathBox.Text = System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveFileDialog.InitialDirectory = outputPathBox.Text;
@@ -40,9 +40,9 @@ namespace QuadeRio
             }
             else
             {
-                optionCheckBox.Enabled = false;
+                splitPstCheckBox.Enabled = false;
                 // Modes 0 and 6 keep the format box disabled.
-                if (processedCount == 0 || processedCount == 6)
+                if (selectedMode == 0 || selectedMode == 6)
                     formatComboBox.Enabled = false;
                 else
                     formatComboBox.Enabled = true;
@@ -116,25 +116,25 @@ namespace QuadeRio
                             }
                             // Maps the selected mode index to its worker method. Some indices
                             // share a method (3 and 4, 7 and 8).
-                            if (processedCount == 0)
+                            if (selectedMode == 0)
                                 worker = new Thread(ImportMboxFiles);
-                            else if (processedCount == 3 || processedCount == 4)
+                            else if (selectedMode == 3 || selectedMode == 4)
                                 worker = new Thread(ExportMboxesAsEml);
-                            else if (processedCount == 2)
+                            else if (selectedMode == 2)
                                 worker = new Thread(ExportMboxesAsMsg);
-                            else if (processedCount == 5)
+                            else if (selectedMode == 5)
                                 worker = new Thread(ExportMboxesAsPdf);
-                            else if (processedCount == 6)
+                            else if (selectedMode == 6)
                                 worker = new Thread(ExportMboxesAsMbox);
-                            else if (processedCount == 7 || processedCount == 8)
+                            else if (selectedMode == 7 || selectedMode == 8)
                                 worker = new Thread(ExportMboxesAsHtml);
-                            else if (processedCount == 9)
+                            else if (selectedMode == 9)
                                 worker = new Thread(ExportMboxesAsTiff);
-                            else if (processedCount == 10)
+                            else if (selectedMode == 10)
                                 worker = new Thread(ExportMboxesAsExcel);
-                            else if (processedCount == 11)
+                            else if (selectedMode == 11)
                                 worker = new Thread(ExportMboxesAsRtf);
-                            else if (processedCount == 12)
+                            else if (selectedMode == 12)
                                 worker = new Thread(ArchiveExportToTarGz);
                             if (worker != null)
                             { 
@@ -143,7 +143,7 @@ namespace QuadeRio
                                 startButton.Text = "Cancel";
                                 browseButton2.Enabled = false;
                                 formatComboBox.Enabled = false;
-                                editionComboBox.Enabled = false;
+                                modeComboBox.Enabled = false;
                             }
                             worker.Start();
                         } 
@@ -155,7 +155,7 @@ namespace QuadeRio
                             {
                                 startButton.Text = "Cancel";
                                 formatComboBox.Enabled = false;
-                                editionComboBox.Enabled = false;
+                                modeComboBox.Enabled = false;
                             }
                             worker.Start();                            
                         }                        
@@ -186,7 +186,7 @@ namespace QuadeRio
         /// </summary>
         private void OnBrowseClick(object sender, EventArgs e)
         {
-            if (processedCount != 1)
+            if (selectedMode != 1)
             {
                 // The path is cleared before the dialog, so cancelling leaves it empty and Start
                 // then reports that there is no directory.

@@ -32,11 +32,11 @@ namespace QuadeRio
 
                 // Split mode falls back to a single output file when the first source file sits
                 // directly in the source folder, with no subfolder under it.
-                if( this.optionCheckBox.Checked ) 
+                if( this.splitPstCheckBox.Checked ) 
                 {
                     if( strBase == string.Empty) isPSTMDB = true;
                 }
-                if ( !this.optionCheckBox.Checked || isPSTMDB ) 
+                if ( !this.splitPstCheckBox.Checked || isPSTMDB ) 
                 {
                     OutputStorage = Aspose.Email.Outlook.Pst.PersonalStorage.Create(this.outputPathBox.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
                     OutputStorage.Store.ChangeDisplayName(saveFileDialog.FileName);
@@ -53,7 +53,7 @@ namespace QuadeRio
                     try
                     {
                         if ( !isPSTMDB )
-                            if( this.optionCheckBox.Checked ) 
+                            if( this.splitPstCheckBox.Checked ) 
                             {
                                 nIndex = strSourceDirectory.Length;
 
@@ -72,7 +72,7 @@ namespace QuadeRio
 
                     Aspose.Email.Outlook.Pst.FolderInfo oFolderInfo = null;
                     int nPos = 0;
-                    if( this.optionCheckBox.Checked && !isPSTMDB) 
+                    if( this.splitPstCheckBox.Checked && !isPSTMDB) 
                     {
                         try 
                         {
@@ -161,7 +161,7 @@ namespace QuadeRio
                     strIndication = ResourceStrings.LocalizedStrings.GetString(357);
 
                 string strPSTPath = this.outputPathBox.Text.Trim();
-                if( this.optionCheckBox.Checked && !isPSTMDB) 
+                if( this.splitPstCheckBox.Checked && !isPSTMDB) 
                 {
                     strPSTPath = strPSTPath.Substring(0, strPSTPath.Length-4);
                     strPSTPath += ResourceStrings.LocalizedStrings.GetString(778);

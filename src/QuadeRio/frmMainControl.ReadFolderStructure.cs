@@ -166,7 +166,7 @@ namespace QuadeRio
                         }
                         else if (iSavingType == 3) //HTML with a header table, or EML in Mhtml format
                         {
-                            if (processedCount == 7) //Save EML as Mhtml format
+                            if (selectedMode == 7) //Save EML as Mhtml format
                             {
                                 string strNewSubject = string.Empty;
                                 string strNewFilename = string.Empty;
@@ -825,7 +825,7 @@ namespace QuadeRio
                             string strNewFilename1 = string.Empty;
 
                             strNewSubject1 = BuildMessageFileName(mailMessage, num, strTreePath);
-                            if (processedCount == 3) strNewSubject1 += "_MHTML";
+                            if (selectedMode == 3) strNewSubject1 += "_MHTML";
 
                             strNewFilename1 = folderPath + "\\" + strNewSubject1 + ".eml";
 
@@ -849,7 +849,7 @@ namespace QuadeRio
                             else
                                 strNewFilename1 = folderPath + "\\" + num.ToString() + ".eml";
 
-                            mailMessage.Save(strNewFilename1, processedCount == 3 ? SaveOptions.DefaultMhtml : SaveOptions.DefaultEml);
+                            mailMessage.Save(strNewFilename1, selectedMode == 3 ? SaveOptions.DefaultMhtml : SaveOptions.DefaultEml);
                         }
                         else if (iSavingType == 10) //Lotus Notes NSF document
                         {

@@ -77,8 +77,8 @@ namespace QuadeRio
 
             startButton.Text = "Start";
             browseButton2.Enabled = true;
-            editionComboBox.Enabled = true;
-            formatComboBox.Enabled = processedCount != 0 && processedCount != 1 && processedCount != 6;
+            modeComboBox.Enabled = true;
+            formatComboBox.Enabled = selectedMode != 0 && selectedMode != 1 && selectedMode != 6;
             progressBar.Visible = false;
             titleLabel.Visible = false;
             countLabel.Visible = false;

@@ -45,7 +45,7 @@ namespace QuadeRio
 
         string tempPath;
         int fileNameStyle = 0;
-        int processedCount = 0;
+        int selectedMode = 0;
 
         public string strSourceDirectory;
 
@@ -70,13 +70,13 @@ namespace QuadeRio
         private System.Windows.Forms.PictureBox bannerPictureBox;
         private System.Windows.Forms.Button upgradeButton;
         private System.Windows.Forms.ComboBox formatComboBox;
-        private System.Windows.Forms.ComboBox editionComboBox;
+        private System.Windows.Forms.ComboBox modeComboBox;
         private System.Windows.Forms.Label formatLabel;
         private System.Windows.Forms.Label folderLabel;
         private System.Windows.Forms.Button startButton;
         private System.Windows.Forms.Label versionLabel;
         private System.Windows.Forms.PictureBox iconPictureBox;
-        private System.Windows.Forms.CheckBox optionCheckBox;
+        private System.Windows.Forms.CheckBox splitPstCheckBox;
         private System.Windows.Forms.Button browseButton2;
 
         string nsfPath = string.Empty;
@@ -175,8 +175,8 @@ namespace QuadeRio
 
             fileNameStyle = 0;
             formatComboBox.SelectedIndex = 0;
-            editionComboBox.SelectedIndex = 0;
-            processedCount = 0;
+            modeComboBox.SelectedIndex = 0;
+            selectedMode = 0;
 
             formatComboBox.Enabled = false;
             // The desktop path is set first so the save dialog opens there. The box text is then
@@ -198,15 +198,15 @@ namespace QuadeRio
                 // Removing index 4 nine times drops the nine items that start at position 4,
                 // because each later item shifts down into that slot. The list must hold at least
                 // 13 items or RemoveAt throws ArgumentOutOfRangeException.
-                editionComboBox.Items.RemoveAt(4);
-                editionComboBox.Items.RemoveAt(4);
-                editionComboBox.Items.RemoveAt(4);
-                editionComboBox.Items.RemoveAt(4);
-                editionComboBox.Items.RemoveAt(4);
-                editionComboBox.Items.RemoveAt(4);
-                editionComboBox.Items.RemoveAt(4);
-                editionComboBox.Items.RemoveAt(4);
-                editionComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
+                modeComboBox.Items.RemoveAt(4);
             }
 
             return true;
@@ -221,11 +221,11 @@ namespace QuadeRio
         /// Builds the file name of an exported message from its subject, sender and date,
         /// following the selected naming style.
         /// </summary>
-        /// <param name="nameSpace"></param>
-        /// <param name="_Item"></param>
-        /// <param name="msFile"></param>
+        /// <param name="message"></param>
+        /// <param name="index"></param>
+        /// <param name="sourceFile"></param>
         /// <returns></returns>
-        string BuildMessageFileName(Aspose.Email.Mail.MailMessage nameSpace, int _Item, string msFile)
+        string BuildMessageFileName(Aspose.Email.Mail.MailMessage message, int index, string sourceFile)
         {
             String strPath =string.Empty;
             String strSubj=string.Empty;
@@ -242,11 +242,11 @@ namespace QuadeRio
             // part empty and the name is still built from the others.
             try
             {
-                if (null != nameSpace.Subject)
+                if (null != message.Subject)
                 {
-                    if (0 < nameSpace.Subject.ToString().Length)
+                    if (0 < message.Subject.ToString().Length)
                     {
-                        strSubj = nameSpace.Subject.ToString();
+                        strSubj = message.Subject.ToString();
 
                         // Replace invalid characters with underscores.
                         strSubj = strSubj.Replace(':', '_');
@@ -269,9 +269,9 @@ namespace QuadeRio
             try
             {
                 // A null From throws here, and the empty catch leaves strFrom empty.
-                if (0 < (nameSpace.From).ToString().Length)
+                if (0 < (message.From).ToString().Length)
                 {
-                    strFrom = ((nameSpace.From).ToString());
+                    strFrom = ((message.From).ToString());
                     strFrom = strFrom.Trim();
                     strFrom = strFrom.Replace(':', '_');
                     strFrom = strFrom.Replace('*', '_');
@@ -293,13 +293,13 @@ namespace QuadeRio
             try
             {
                 // The date parts are not zero-padded: 5 March gives "5" and "3".
-                strDay = nameSpace.Date.Day.ToString();
-                strMon = nameSpace.Date.Month.ToString();
-                strYear = nameSpace.Date.Year.ToString();
+                strDay = message.Date.Day.ToString();
+                strMon = message.Date.Month.ToString();
+                strYear = message.Date.Year.ToString();
 
-                strHour = nameSpace.Date.Hour.ToString();
-                strMin = nameSpace.Date.Minute.ToString();
-                strSec = nameSpace.Date.Second.ToString();
+                strHour = message.Date.Hour.ToString();
+                strMin = message.Date.Minute.ToString();
+                strSec = message.Date.Second.ToString();
 
             }
             catch
@@ -311,11 +311,11 @@ namespace QuadeRio
             if(0 == fileNameStyle)
             {
                 strUser = string.Empty;
-                int pos = msFile.LastIndexOf('\\');
+                int pos = sourceFile.LastIndexOf('\\');
 
                 if (-1 != pos)
                 {
-                    strUser = msFile.Substring(pos+1);
+                    strUser = sourceFile.Substring(pos+1);
                     
                     pos = strUser.ToString().LastIndexOf('.');
 
@@ -368,7 +368,7 @@ namespace QuadeRio
             {
                 // Style 10 numbers files by the caller's index. A style outside 0 to 10 returns an
                 // empty string.
-                strPath = _Item.ToString();
+                strPath = index.ToString();
             }
 
             return strPath;
@@ -425,20 +425,20 @@ namespace QuadeRio
                 string oldsubFolder1 = string.Empty;
                 string strSubF1 = string.Empty;
 
-                int levelOneFolderName = strSourceDirectory.Length;
+                int levelOneFolderEnd = strSourceDirectory.Length;
 
                 try
                 {
                     // The search starts one past the source directory length, which skips the
                     // separator that follows it. For source "C:\in" and file
                     // "C:\in\Alice\box.mbx", pos is 11, the first-level folder is "Alice" and
-                    // levelOneFolderName becomes 11. An empty list throws here, is caught, and
+                    // levelOneFolderEnd becomes 11. An empty list throws here, is caught, and
                     // leaves the folder name empty.
-                    int pos = (srcMboxFiles[0]).ToString().IndexOf('\\', levelOneFolderName + 1);
+                    int pos = (srcMboxFiles[0]).ToString().IndexOf('\\', levelOneFolderEnd + 1);
                     if (-1 != pos)
                     {
-                        oldsubFolder1 = (srcMboxFiles[0]).ToString().Substring(levelOneFolderName + 1, (pos - levelOneFolderName - 1));
-                        levelOneFolderName = pos;
+                        oldsubFolder1 = (srcMboxFiles[0]).ToString().Substring(levelOneFolderEnd + 1, (pos - levelOneFolderEnd - 1));
+                        levelOneFolderEnd = pos;
                     }
                 }
                 catch { }
@@ -458,12 +458,12 @@ namespace QuadeRio
                     {
                         if (!_levelFound)
                         {
-                            levelOneFolderName = strSourceDirectory.Length;
-                            int levelPos = srcMboxFiles[u].ToString().IndexOf('\\', levelOneFolderName + 1);
+                            levelOneFolderEnd = strSourceDirectory.Length;
+                            int levelPos = srcMboxFiles[u].ToString().IndexOf('\\', levelOneFolderEnd + 1);
                             if (-1 != levelPos)
                             {
-                                oldsubFolder1 = srcMboxFiles[u].ToString().Substring(levelOneFolderName + 1, (levelPos - levelOneFolderName - 1));
-                                levelOneFolderName = levelPos;
+                                oldsubFolder1 = srcMboxFiles[u].ToString().Substring(levelOneFolderEnd + 1, (levelPos - levelOneFolderEnd - 1));
+                                levelOneFolderEnd = levelPos;
                             }
                         }
                     }
@@ -521,10 +521,10 @@ namespace QuadeRio
                     }
 
                     // This is the file's path below the first-level folder, minus the file name.
-                    // With levelOneFolderName 11, "C:\in\Alice\Inbox\box.mbx" gives "Inbox". A
+                    // With levelOneFolderEnd 11, "C:\in\Alice\Inbox\box.mbx" gives "Inbox". A
                     // file directly inside the first-level folder has no separator left, so the
                     // file name itself stays.
-                    string _FolderPathIdentification = srcMboxFiles[u].ToString().Substring(levelOneFolderName + 1);
+                    string _FolderPathIdentification = srcMboxFiles[u].ToString().Substring(levelOneFolderEnd + 1);
                     int folderPos = _FolderPathIdentification.LastIndexOf('\\');
 
                     if (-1 != folderPos)

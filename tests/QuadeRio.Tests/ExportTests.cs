@@ -71,9 +71,9 @@ namespace QuadeRio.Tests
             using (var h = new FormHarness())
             {
                 string source = h.AddMessage("a1.eml", "First message", true);
-                h.Set("processedCount", 8);
+                h.Set("selectedMode", 8);
                 Convert(h, 3, source);
-                h.Set("processedCount", 7);
+                h.Set("selectedMode", 7);
                 Convert(h, 3, source);
 
                 string html = File.ReadAllText(Path.Combine(h.Output, "a1_html.html"));

@@ -52,7 +52,7 @@ namespace QuadeRio.Tests
 
                 // The form keeps the first run's closed storage, and the split run closes it again.
                 h.Set("outputPathBox.Text", FormHarness.Win(Path.Combine(h.Output, "split.pst")));
-                ((CheckBox)h.Get("optionCheckBox")).Checked = true;
+                ((CheckBox)h.Get("splitPstCheckBox")).Checked = true;
                 h.RunWorker("ExportMboxesToPst");
 
                 Assert.Equal(new[] { "Inbox/1.msg", "Sent/1.msg" }, messages("split#78Alice#758"));
@@ -95,7 +95,7 @@ namespace QuadeRio.Tests
             using (var h = new FormHarness())
             {
                 h.AddMessage("Inbox/a1.eml", "First message", false);
-                h.Set("processedCount", mode);
+                h.Set("selectedMode", mode);
 
                 h.RunWorker("ExportMboxesAsHtml");
 
@@ -123,7 +123,7 @@ namespace QuadeRio.Tests
             using (var h = new FormHarness())
             {
                 h.AddMessage("Inbox/a1.eml", "First message", false);
-                ((ComboBox)h.Get("editionComboBox")).SelectedIndex = 3;
+                ((ComboBox)h.Get("modeComboBox")).SelectedIndex = 3;
                 h.Set("outputPathBox.Text", FormHarness.Win(h.Output));
 
                 for (int run = 1; run <= 2; run++)
@@ -132,7 +132,7 @@ namespace QuadeRio.Tests
                     FormHarness.AnswerBoxesUntilDone((Thread)h.Get("worker"));
 
                     Assert.Equal("Start", h.Get("startButton.Text"));
-                    Assert.True((bool)h.Get("editionComboBox.Enabled"));
+                    Assert.True((bool)h.Get("modeComboBox.Enabled"));
                     // Mode 3 writes each message as MHTML, with the suffix before the extension.
                     string converted = Directory.GetFiles(h.Output, "a1*", SearchOption.AllDirectories).Single();
                     Assert.Equal("a1_MHTML.eml", Path.GetFileName(converted));

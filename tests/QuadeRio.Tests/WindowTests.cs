@@ -16,7 +16,7 @@ namespace QuadeRio.Tests
                 h.Form.Show();
                 Application.DoEvents();
 
-                Assert.Equal(4, ((ComboBox)h.Get("editionComboBox")).Items.Count);
+                Assert.Equal(4, ((ComboBox)h.Get("modeComboBox")).Items.Count);
                 Assert.NotEqual(string.Empty, h.Get("outputPathBox.Text"));
                 h.Form.Close();
             }
