@@ -164,7 +164,7 @@ namespace QuadeRio
                     {
                         string Message = "No Directory to export yet!";
                         MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(Message, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
+                        System.Windows.Forms.MessageBox.Show(Message, strMessageBoxCaption, buttons, MessageBoxIcon.Exclamation);
                         return;
                     }
                 }

@@ -42,20 +42,20 @@ namespace QuadeRio
                     if (index != -1)
                     {
                         strDbName = srcMboxFiles[k].ToString().Substring(index + 1);
-                        index = strDbName.ToString().LastIndexOf('.');
-                        if (index != -1) strDbName = strDbName.ToString().Substring(0, index);
+                        index = strDbName.LastIndexOf('.');
+                        if (index != -1) strDbName = strDbName.Substring(0, index);
                     }
 
                     string strDestDirPath = string.Empty;
                     string strSourceDirectoryName = string.Empty;
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                     {
                         // Only the last part of the source path is kept. Source "C:\Mail\Inbox"
                         // with output "D:\Out" gives "D:\Out\Inbox", so two sources with the same
                         // last folder name share one destination.
-                        strSourceDirectoryName = strSourceDirectory.ToString().Substring(index + 1);
+                        strSourceDirectoryName = strSourceDirectory.Substring(index + 1);
                         strDestDirPath = strSourceDirectoryName;
                         // A failure here is ignored. The subfolder CreateDirectory calls below are
                         // not guarded, and CreateDirectory also makes missing parents, so an error
@@ -65,7 +65,7 @@ namespace QuadeRio
                             strDestDirPath = outputPathBox.Text + '\\' + strDestDirPath;
                             if (!Directory.Exists(strDestDirPath))
                             {
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                         }
                         catch
@@ -88,7 +88,7 @@ namespace QuadeRio
                     // outer catch then ends the whole run.
                     string strDbPath = srcMboxFiles[k].ToString().Substring(s + 1);
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     // This tests the source directory, not the file. When strSourceDirectory has
                     // no backslash, no subfolders are mirrored and every file goes straight into
                     // the output folder.
@@ -138,12 +138,12 @@ namespace QuadeRio
                 EnableButtonsAfterRun();
 
 
-                DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)
                 {
 
                     messageBoxText = "Demo only converts 25 emails in the package.\n\nPlease contact Contoso Tools\nto obtain the full version.";
-                    DialogResult dialogResult = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                    TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 }
 
                 // Explorer is opened only if the output folder exists. A failure starting it is
@@ -160,7 +160,7 @@ namespace QuadeRio
                 {
                 }
             }
-            catch (Exception e2) { DialogResult resultx = MessageBox.Show("" + e2.Message); }
+            catch (Exception e2) { MessageBox.Show(e2.Message); }
             return;
         }
 
@@ -186,17 +186,17 @@ namespace QuadeRio
                     if (index != -1)
                     {
                         strDbName = srcMboxFiles[k].ToString().Substring(index + 1);
-                        index = strDbName.ToString().LastIndexOf('.');
-                        if (index != -1) strDbName = strDbName.ToString().Substring(0, index);
+                        index = strDbName.LastIndexOf('.');
+                        if (index != -1) strDbName = strDbName.Substring(0, index);
                     }
 
                     string strDestDirPath = string.Empty;
                     string strSourceDirectoryName = string.Empty;
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                     {
-                        strSourceDirectoryName = strSourceDirectory.ToString().Substring(index + 1);
+                        strSourceDirectoryName = strSourceDirectory.Substring(index + 1);
                         strDestDirPath = strSourceDirectoryName;
                         try
                         {
@@ -218,7 +218,7 @@ namespace QuadeRio
                     // A shorter entry throws and ends the run through the outer catch.
                     string strDbPath = srcMboxFiles[k].ToString().Substring(s + 1);
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                         while (index != -1)
                         {
@@ -231,7 +231,7 @@ namespace QuadeRio
                             if (!Directory.Exists(strDestDirPath + '\\' + strDirName))
                             {
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                             else
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
@@ -250,12 +250,12 @@ namespace QuadeRio
                 EnableButtonsAfterRun();
 
 
-                DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)
                 {
 
                     messageBoxText = "Demo only converts 25 emails in the package.\n\nPlease contact Contoso Tools\nto obtain the full version.";
-                    DialogResult dialogResult = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                    TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 }
 
 
@@ -272,7 +272,7 @@ namespace QuadeRio
                 }
 
             }
-            catch (Exception e2) { MessageBox.Show("" + e2.Message); }
+            catch (Exception e2) { MessageBox.Show(e2.Message); }
             return;
         }
 
@@ -298,24 +298,24 @@ namespace QuadeRio
                     if (index != -1)
                     {
                         strDbName = srcMboxFiles[k].ToString().Substring(index + 1);
-                        index = strDbName.ToString().LastIndexOf('.');
-                        if (index != -1) strDbName = strDbName.ToString().Substring(0, index);
+                        index = strDbName.LastIndexOf('.');
+                        if (index != -1) strDbName = strDbName.Substring(0, index);
                     }
 
                     string strDestDirPath = string.Empty;
                     string strSourceDirectoryName = string.Empty;
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                     {
-                        strSourceDirectoryName = strSourceDirectory.ToString().Substring(index + 1);
+                        strSourceDirectoryName = strSourceDirectory.Substring(index + 1);
                         strDestDirPath = strSourceDirectoryName;
                         try
                         {
                             strDestDirPath = outputPathBox.Text + '\\' + strDestDirPath;
                             if (!Directory.Exists(strDestDirPath))
                             {
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                         }
                         catch
@@ -333,7 +333,7 @@ namespace QuadeRio
                     // A shorter entry ends the run.
                     string strDbPath = srcMboxFiles[k].ToString().Substring(s + 1);
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                         while (index != -1)
                         {
@@ -343,7 +343,7 @@ namespace QuadeRio
                             if (!Directory.Exists(strDestDirPath + '\\' + strDirName))
                             {
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                             else
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
@@ -362,17 +362,17 @@ namespace QuadeRio
                 EnableButtonsAfterRun();
 
 
-                DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)
                 {
 
                     messageBoxText = "Demo only converts 25 emails in the package.\n\nPlease contact Contoso Tools\nto obtain the full version.";
-                    DialogResult dialogResult = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                    TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strDir))
                 {
-                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", strDir);
+                    System.Diagnostics.Process.Start("explorer.exe", strDir);
                 }
 
                 try
@@ -384,7 +384,7 @@ namespace QuadeRio
                 }
 
             }
-            catch (Exception e2) { MessageBox.Show("" + e2.Message); }
+            catch (Exception e2) { MessageBox.Show(e2.Message); }
             return;
         }
 
@@ -410,24 +410,24 @@ namespace QuadeRio
                     if (index != -1)
                     {
                         strDbName = srcMboxFiles[k].ToString().Substring(index + 1);
-                        index = strDbName.ToString().LastIndexOf('.');
-                        if (index != -1) strDbName = strDbName.ToString().Substring(0, index);
+                        index = strDbName.LastIndexOf('.');
+                        if (index != -1) strDbName = strDbName.Substring(0, index);
                     }
 
                     string strDestDirPath = string.Empty;
                     string strSourceDirectoryName = string.Empty;
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                     {
-                        strSourceDirectoryName = strSourceDirectory.ToString().Substring(index + 1);
+                        strSourceDirectoryName = strSourceDirectory.Substring(index + 1);
                         strDestDirPath = strSourceDirectoryName;
                         try
                         {
                             strDestDirPath = outputPathBox.Text + '\\' + strDestDirPath;
                             if (!Directory.Exists(strDestDirPath))
                             {
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                         }
                         catch
@@ -445,7 +445,7 @@ namespace QuadeRio
                     // A shorter entry ends the run.
                     string strDbPath = srcMboxFiles[k].ToString().Substring(s + 1);
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                         while (index != -1)
                         {
@@ -455,7 +455,7 @@ namespace QuadeRio
                             if (!Directory.Exists(strDestDirPath + '\\' + strDirName))
                             {
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                             else
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
@@ -474,17 +474,17 @@ namespace QuadeRio
                 EnableButtonsAfterRun();
 
 
-                DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)
                 {
 
                     messageBoxText = "Demo only converts 25 emails in the package.\n\nPlease contact Contoso Tools\nto obtain the full version.";
-                    DialogResult dialogResult = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                    TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strDir))
                 {
-                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", strDir);
+                    System.Diagnostics.Process.Start("explorer.exe", strDir);
                 }
 
                 try
@@ -496,7 +496,7 @@ namespace QuadeRio
                 }
 
             }
-            catch (Exception e2) { MessageBox.Show("" + e2.Message); }
+            catch (Exception e2) { MessageBox.Show(e2.Message); }
             return;
         }
 
@@ -526,24 +526,24 @@ namespace QuadeRio
                     if (index != -1)
                     {
                         strDbName = srcMboxFiles[k].ToString().Substring(index + 1);
-                        index = strDbName.ToString().LastIndexOf('.');
-                        if (index != -1) strDbName = strDbName.ToString().Substring(0, index);
+                        index = strDbName.LastIndexOf('.');
+                        if (index != -1) strDbName = strDbName.Substring(0, index);
                     }
 
                     string strDestDirPath = string.Empty;
                     string strSourceDirectoryName = string.Empty;
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                     {
-                        strSourceDirectoryName = strSourceDirectory.ToString().Substring(index + 1);
+                        strSourceDirectoryName = strSourceDirectory.Substring(index + 1);
                         strDestDirPath = strSourceDirectoryName;
                         try
                         {
                             strDestDirPath = outputPathBox.Text + '\\' + strDestDirPath;
                             if (!Directory.Exists(strDestDirPath))
                             {
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                         }
                         catch
@@ -561,7 +561,7 @@ namespace QuadeRio
                     // A shorter entry ends the run before any archive is made.
                     string strDbPath = srcMboxFiles[k].ToString().Substring(s + 1);
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                         while (index != -1)
                         {
@@ -571,7 +571,7 @@ namespace QuadeRio
                             if (!Directory.Exists(strDestDirPath + '\\' + strDirName))
                             {
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                             else
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
@@ -670,12 +670,12 @@ namespace QuadeRio
                 EnableButtonsAfterRun();
 
 
-                DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)
                 {
 
                     messageBoxText = "Demo only converts 25 emails in the package.\n\nPlease contact Contoso Tools\nto obtain the full version.";
-                    DialogResult dialogResult = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                    TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strDir))
@@ -689,7 +689,7 @@ namespace QuadeRio
                 {
                 }
             }
-            catch (Exception e2) { MessageBox.Show("" + e2.Message); }
+            catch (Exception e2) { MessageBox.Show(e2.Message); }
             return;
         }
 
@@ -730,7 +730,7 @@ namespace QuadeRio
                     if (intOffice == 4)
                     {
                         string strMessage = "Microsoft Word is required for this conversion. Please try another conversion format.";
-                        DialogResult d = TopMostMessageBox.Show(strMessage, strMessageBoxCaption);
+                        TopMostMessageBox.Show(strMessage, strMessageBoxCaption);
                         return;
                     }
                 }
@@ -754,24 +754,24 @@ namespace QuadeRio
                     if (index != -1)
                     {
                         strDbName = srcMboxFiles[k].ToString().Substring(index + 1);
-                        index = strDbName.ToString().LastIndexOf('.');
-                        if (index != -1) strDbName = strDbName.ToString().Substring(0, index);
+                        index = strDbName.LastIndexOf('.');
+                        if (index != -1) strDbName = strDbName.Substring(0, index);
                     }
 
                     string strDestDirPath = string.Empty;
                     string strSourceDirectoryName = string.Empty;
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                     {
-                        strSourceDirectoryName = strSourceDirectory.ToString().Substring(index + 1);
+                        strSourceDirectoryName = strSourceDirectory.Substring(index + 1);
                         strDestDirPath = strSourceDirectoryName;
                         try
                         {
                             strDestDirPath = outputPathBox.Text + '\\' + strDestDirPath;
                             if (!Directory.Exists(strDestDirPath))
                             {
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                         }
                         catch
@@ -789,7 +789,7 @@ namespace QuadeRio
                     // A shorter entry ends the run, and Word is then closed in the outer catch.
                     string strDbPath = srcMboxFiles[k].ToString().Substring(s + 1);
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                         while (index != -1)
                         {
@@ -828,21 +828,21 @@ namespace QuadeRio
                 EnableButtonsAfterRun();
 
 
-                DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)
                 {
 
                     messageBoxText = "Demo only converts 25 emails in the package.\n\nPlease contact Contoso Tools\nto obtain the full version.";
 
 
-                    System.Windows.Forms.DialogResult dialogResult = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                    TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
 
 
                 }
 
                 if (System.IO.Directory.Exists(strDir))
                 {
-                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", strDir);
+                    System.Diagnostics.Process.Start("explorer.exe", strDir);
                 }
 
                 try
@@ -857,7 +857,7 @@ namespace QuadeRio
             catch (Exception e2)
             {
                 try { officeConverter.CloseWord(); } catch { }
-                System.Windows.Forms.DialogResult resulta = MessageBox.Show("" + e2.Message);
+                MessageBox.Show(e2.Message);
             }
             return;
         }
@@ -892,7 +892,7 @@ namespace QuadeRio
                     if (intOffice == 4)
                     {
                         string strMessage = "Microsoft Word is required for this conversion. Please try another conversion format.";
-                        System.Windows.Forms.DialogResult d = TopMostMessageBox.Show(strMessage, strMessageBoxCaption);
+                        TopMostMessageBox.Show(strMessage, strMessageBoxCaption);
                         return;
                     }
                 }
@@ -915,24 +915,24 @@ namespace QuadeRio
                     if (index != -1)
                     {
                         strDbName = srcMboxFiles[k].ToString().Substring(index + 1);
-                        index = strDbName.ToString().LastIndexOf('.');
-                        if (index != -1) strDbName = strDbName.ToString().Substring(0, index);
+                        index = strDbName.LastIndexOf('.');
+                        if (index != -1) strDbName = strDbName.Substring(0, index);
                     }
 
                     string strDestDirPath = string.Empty;
                     string strSourceDirectoryName = string.Empty;
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                     {
-                        strSourceDirectoryName = strSourceDirectory.ToString().Substring(index + 1);
+                        strSourceDirectoryName = strSourceDirectory.Substring(index + 1);
                         strDestDirPath = strSourceDirectoryName;
                         try
                         {
                             strDestDirPath = outputPathBox.Text + '\\' + strDestDirPath;
                             if (!Directory.Exists(strDestDirPath))
                             {
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                         }
                         catch
@@ -949,7 +949,7 @@ namespace QuadeRio
                     // A shorter entry ends the run through the outer catch.
                     string strDbPath = srcMboxFiles[k].ToString().Substring(s + 1);
 
-                    index = strSourceDirectory.ToString().LastIndexOf('\\');
+                    index = strSourceDirectory.LastIndexOf('\\');
                     if (index != -1)
                         while (index != -1)
                         {
@@ -959,7 +959,7 @@ namespace QuadeRio
                             if (!Directory.Exists(strDestDirPath + '\\' + strDirName))
                             {
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
-                                System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(strDestDirPath);
+                                System.IO.Directory.CreateDirectory(strDestDirPath);
                             }
                             else
                                 strDestDirPath = strDestDirPath + '\\' + strDirName;
@@ -989,17 +989,17 @@ namespace QuadeRio
 
                 EnableButtonsAfterRun();
 
-                DialogResult dialogResult2 = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 if (blDemo)
                 {
 
                     messageBoxText = "Demo only converts 25 emails in the package.\n\nPlease contact Contoso Tools\nto obtain the full version.";
-                    System.Windows.Forms.DialogResult dialogResult = TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
+                    TopMostMessageBox.Show(messageBoxText, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strDir))
                 {
-                    System.Diagnostics.Process p = System.Diagnostics.Process.Start("explorer.exe", strDir);
+                    System.Diagnostics.Process.Start("explorer.exe", strDir);
                 }
 
                 try
@@ -1013,7 +1013,7 @@ namespace QuadeRio
             catch (Exception e2)
             {
                 try { officeConverter.CloseWord(); } catch { }
-                System.Windows.Forms.DialogResult results = MessageBox.Show(e2.Message);
+                MessageBox.Show(e2.Message);
             }
             return;
         }

@@ -102,10 +102,10 @@ namespace QuadeRio
                     {
                         //Get the last directory name in the full path
                         string strMBoxFile = string.Empty;
-                        nPos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        nPos = strSourceDirectory.LastIndexOf('\\');
                         if (nPos != -1)
                         {
-                            strMBoxFile = strSourceDirectory.ToString().Substring(nPos+1);
+                            strMBoxFile = strSourceDirectory.Substring(nPos+1);
                             try 
                             {
                                 // If the folder cannot be created, the existing predefined folder
@@ -127,7 +127,7 @@ namespace QuadeRio
                     // strBase "Work" and sub path "Inbox\mail". The loop below then adds or reuses
                     // the folder "Inbox", and the file name is left over.
                     string strMBoxSubPath = srcMboxFiles[i].ToString().Substring(nIndex+1);
-                    nPos = strSourceDirectory.ToString().LastIndexOf('\\');
+                    nPos = strSourceDirectory.LastIndexOf('\\');
                     if (nPos != -1)
                     {
                         // The loop exits through the break once no backslash remains, so the last
@@ -180,24 +180,24 @@ namespace QuadeRio
 
                 EnableButtonsAfterRun();
 
-                DialogResult rst = TopMostMessageBox.Show(strIndication, strMessageBoxCaption);
+                TopMostMessageBox.Show(strIndication, strMessageBoxCaption);
 
                 if(blDemo)
                 {
                     strIndication = ResourceStrings.LocalizedStrings.GetString(493);
-                    DialogResult rst1 = TopMostMessageBox.Show(strIndication, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strIndication, strMessageBoxCaption);
                 }
                 if( Directory.Exists (strCurrentPath))
                 {
                     // Quoting keeps a folder path with spaces as one argument.
-                    Process p3 = Process.Start(ResourceStrings.LocalizedStrings.GetString(733), "\"" + strCurrentPath + "\"");
+                    Process.Start(ResourceStrings.LocalizedStrings.GetString(733), "\"" + strCurrentPath + "\"");
                 }
 
                 try
                 {
                     // Any failure in opening the output is ignored, since the export has already
                     // finished.
-                    Process p2 = Process.Start(this.GetCompletionTarget(this.outputPathBox.Text.Trim()));
+                    Process.Start(this.GetCompletionTarget(this.outputPathBox.Text.Trim()));
                 }
                 catch
                 {
@@ -206,7 +206,7 @@ namespace QuadeRio
             catch(Exception ex) 
             {
                 if( OutputStorage != null ) OutputStorage.Dispose();
-                DialogResult rs = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 EnableButtonsAfterRun();
             }
         }

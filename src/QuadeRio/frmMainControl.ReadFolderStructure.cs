@@ -107,7 +107,7 @@ namespace QuadeRio
                     //Using Mbox Style, it becomes uncompressed.
                     try
                     {
-                        bool bchk = TryUncompressGzip(strNew);
+                        TryUncompressGzip(strNew);
 
                         if (blCompress == true)
                         {
@@ -328,7 +328,7 @@ namespace QuadeRio
                                 }
 
                                 if (strAttachmentNames.Length > 0)
-                                    strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
+                                    strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames) + "</td></tr>";
 
 
                                 strSubject = strSubject + "</tbody></table></td></tr></tbody></table>";
@@ -475,7 +475,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (strAttachmentNames.Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -765,7 +765,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (strAttachmentNames.Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1190,7 +1190,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (strAttachmentNames.Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames) + "</td></tr>";
                                 }
                                 catch
                                 {
@@ -1382,7 +1382,7 @@ namespace QuadeRio
                                 try
                                 {
                                     if (strAttachmentNames.Length > 0)
-                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames.ToString()) + "</td></tr>";
+                                        strSubject = strSubject + "<tr><td bgcolor=\"#ffffff\" width=\"60\"><strong>" + strLanAttachments + "</strong></td><td bgcolor=\"#ffffff\" width=\"\">" + System.Net.WebUtility.HtmlEncode(strAttachmentNames) + "</td></tr>";
                                 }
                                 catch
                                 {

@@ -156,7 +156,7 @@ namespace QuadeRio
         /// <param name="e"></param>
         private void OnFormLoad(object sender, System.EventArgs e)
         {
-            bool initialized = InitializeUiState();
+            InitializeUiState();
             FinishStartup();
         }
 
@@ -244,9 +244,9 @@ namespace QuadeRio
             {
                 if (null != message.Subject)
                 {
-                    if (0 < message.Subject.ToString().Length)
+                    if (0 < message.Subject.Length)
                     {
-                        strSubj = message.Subject.ToString();
+                        strSubj = message.Subject;
 
                         // Replace invalid characters with underscores.
                         strSubj = strSubj.Replace(':', '_');
@@ -269,9 +269,9 @@ namespace QuadeRio
             try
             {
                 // A null From throws here, and the empty catch leaves strFrom empty.
-                if (0 < (message.From).ToString().Length)
+                if (0 < message.From.ToString().Length)
                 {
-                    strFrom = ((message.From).ToString());
+                    strFrom = message.From.ToString();
                     strFrom = strFrom.Trim();
                     strFrom = strFrom.Replace(':', '_');
                     strFrom = strFrom.Replace('*', '_');
@@ -317,11 +317,11 @@ namespace QuadeRio
                 {
                     strUser = sourceFile.Substring(pos+1);
                     
-                    pos = strUser.ToString().LastIndexOf('.');
+                    pos = strUser.LastIndexOf('.');
 
                     if (-1 != pos)
                     {
-                        strUser = strUser.ToString().Substring(0, pos);
+                        strUser = strUser.Substring(0, pos);
                     }
                 }
                 strPath = strUser;
@@ -414,7 +414,7 @@ namespace QuadeRio
                 {
                     string sMsg = ResourceStrings.LocalizedStrings.GetString(104);
 
-                    DialogResult dlgResult = TopMostMessageBox.Show(sMsg, strMessageBoxCaption, MessageBoxButtons.OK);
+                    TopMostMessageBox.Show(sMsg, strMessageBoxCaption, MessageBoxButtons.OK);
 
                     EnableButtonsAfterRun();
 
@@ -434,10 +434,10 @@ namespace QuadeRio
                     // "C:\in\Alice\box.mbx", pos is 11, the first-level folder is "Alice" and
                     // levelOneFolderEnd becomes 11. An empty list throws here, is caught, and
                     // leaves the folder name empty.
-                    int pos = (srcMboxFiles[0]).ToString().IndexOf('\\', levelOneFolderEnd + 1);
+                    int pos = srcMboxFiles[0].ToString().IndexOf('\\', levelOneFolderEnd + 1);
                     if (-1 != pos)
                     {
-                        oldsubFolder1 = (srcMboxFiles[0]).ToString().Substring(levelOneFolderEnd + 1, (pos - levelOneFolderEnd - 1));
+                        oldsubFolder1 = srcMboxFiles[0].ToString().Substring(levelOneFolderEnd + 1, (pos - levelOneFolderEnd - 1));
                         levelOneFolderEnd = pos;
                     }
                 }
@@ -490,7 +490,7 @@ namespace QuadeRio
                                 if (-1 != namePos)
                                     strDbName = srcMboxFiles[u].ToString().Substring(namePos + 1);
 
-                                namePos = strSourceDirectory.ToString().LastIndexOf('\\');
+                                namePos = strSourceDirectory.LastIndexOf('\\');
                                 if (-1 != namePos)
                                 {
                                     namePos = srcMboxFiles[u].ToString().LastIndexOf('\\');
@@ -566,7 +566,7 @@ namespace QuadeRio
                 if (blDemo)
                 {
                     msg = ResourceStrings.LocalizedStrings.GetString(493);
-                    DialogResult dlgResult = TopMostMessageBox.Show(msg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(msg, strMessageBoxCaption);
                 }
 
                 // The folder is opened only if it exists, because nothing may have been written to
@@ -590,7 +590,7 @@ namespace QuadeRio
 
             catch (Exception msgex)
             {
-                DialogResult dlgResult = MessageBox.Show(msgex.Message);
+                MessageBox.Show(msgex.Message);
                 EnableButtonsAfterRun();
             }
         }
