@@ -91,7 +91,7 @@ namespace QuadeRio
         int currentLevel = 1;
         ArrayList skippedFiles = new ArrayList();
 
-        #region Initilization
+        #region Initialization
         /// <summary>
         /// Constructor
         /// </summary>
@@ -147,10 +147,10 @@ namespace QuadeRio
         }
         #endregion
 
-        #region Form Shown
+        #region Form Load
 
         /// <summary>
-        /// Sets the controls to their starting state once the form is shown.
+        /// Sets the controls to their starting state when the form loads.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
